@@ -1,0 +1,49 @@
+using System.IO;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DownloadPriceList : MonoBehaviour
+{
+
+    /// <summary>
+    /// This value is the exhibitor lookup key, passed through the parameter named URL.
+    /// </summary>
+    string email = "Test@test.com";
+    // Use this for initialization
+    void Start()
+    {
+        StartCoroutine(LoadPriceList(email));
+    }
+
+    IEnumerator LoadPriceList(string URL)
+    {
+        Web_Services_Procedures procedures = new Web_Services_Procedures();
+        yield return StartCoroutine(procedures.Exihibitor(URL));
+        string link = procedures.exihibitorData().PriceList;
+        // The stored path has its "~" removed before it is appended to the host.
+        string newLink = link.Replace("~", string.Empty);
+        //WWW download
+        WWW www = new WWW("http://www.expo-files.example" + newLink);
+        // Wait until file downloaded or things ready
+        while (!www.isDone)
+        {
+            Debug.Log("Download on progress" + www.progress);
+            yield return null;
+        }
+
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Download failed" + www.bytesDownloaded + www);
+        }
+        else
+        {
+            Debug.Log("Download succes");
+            // The path is relative to the working directory. On error nothing is written.
+            File.WriteAllBytes("Assets/{0}PriceList.pdf", www.bytes);
+        }
+
+    }
+}

@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Downloads the exhibitor's e-catalogue as a file; no image or sprite is created.
+/// </summary>
+public class LoadImage : MonoBehaviour
+{
+
+    /// <summary>
+    /// This value is the exhibitor lookup key, passed through the parameter named URL.
+    /// </summary>
+    string url = "Test@test.com";
+    // Use this for initialization
+    void Start()
+    {
+        StartCoroutine(loadSpriteImageFromUrl(url));
+    }
+    /// <summary>
+    /// newLink is the pdf postform link. link is postform link with ~ signs.
+    /// 
+    /// With the help of www postform logic, script get pdf or image. Then the script save it to the assets folder.
+    /// </summary>
+    /// <param name="URL">string URL from Profile</param>
+    /// <returns></returns>
+    IEnumerator loadSpriteImageFromUrl(string URL)
+    {
+        Web_Services_Procedures procedures = new Web_Services_Procedures();
+        yield return StartCoroutine(procedures.Exihibitor(URL));
+        string link = procedures.exihibitorData().ECatalog;
+        // The stored path has its "~" removed before it is appended to the host.
+        string newLink = link.Replace("~", string.Empty);
+        //WWW download
+        WWW www = new WWW("http://www.expo-files.example" + newLink);
+        // Wait until file downloaded or things ready
+        while (!www.isDone)
+        {
+            // Polls once per frame until the download is done.
+            Debug.Log("Download image on progress" + www.progress);
+            yield return null;
+        }
+
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            Debug.Log("Download failed" + www.bytesDownloaded + www);
+        }
+        else
+        {
+            Debug.Log("Download succes");
+            // The path is relative to the working directory. On error only a log line is written.
+            File.WriteAllBytes("Assets/{0}Ecatalog.pdf", www.bytes);
+        }
+    }
+}
