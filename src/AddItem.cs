@@ -25,11 +25,10 @@ public class AddItem : MonoBehaviour
         float locat_y =item.transform.position.y;
         float locat_z = item.transform.position.z;
 
-        // transform.rotation is a quaternion, so these are its x, y and z components rather than
-        // Euler angles. The w component is not sent.
-        float rotat_x = item.transform.rotation.x;
-        float rotat_y = item.transform.rotation.y;
-        float rotat_z = item.transform.rotation.z;
+        // Euler angles in degrees, as Instantiate_Both_Items reads them back.
+        float rotat_x = item.transform.rotation.eulerAngles.x;
+        float rotat_y = item.transform.rotation.eulerAngles.y;
+        float rotat_z = item.transform.rotation.eulerAngles.z;
 
         float sc_x =item.transform.localScale.x;
         float sc_y = item.transform.localScale.y;

@@ -20,7 +20,8 @@ public class PhotonNetworkManger : MonoBehaviour
     public Text text;
     [HideInInspector] public string userName;
     public GameObject spawnPoint, spawnPoint2, spawnPoint3;
-    Transform defaultSpawnPoint;
+    Vector3 defaultSpawnPosition;
+    Quaternion defaultSpawnRotation;
     public NamePickGui pickGui;
     [SerializeField] string playerPrefabName = "MainCharcter";
     [SerializeField] int numberOfPlayers = 10;
@@ -37,9 +38,9 @@ public class PhotonNetworkManger : MonoBehaviour
         PhotonNetwork.ConnectUsingSettings(VERSION); // connecting to photon pun and setting the game version
         chatGui = GetComponent<ChatGui>();
         pickGui = GetComponent<NamePickGui>();
-        // This is the same Transform as spawnPoint, not a copy, so moving spawnPoint also moves
-        // it.
-        defaultSpawnPoint = spawnPoint.transform;
+        // The hall's starting place is kept as values, so moving spawnPoint leaves it as it was.
+        defaultSpawnPosition = spawnPoint.transform.position;
+        defaultSpawnRotation = spawnPoint.transform.rotation;
 
         JoinList.SetActive(false);
 
@@ -80,8 +81,8 @@ public class PhotonNetworkManger : MonoBehaviour
 
         if (retuernPosition == null)
         {
-            spawnPoint.transform.position = defaultSpawnPoint.position;
-            spawnPoint.transform.rotation = defaultSpawnPoint.rotation;
+            spawnPoint.transform.position = defaultSpawnPosition;
+            spawnPoint.transform.rotation = defaultSpawnRotation;
         }
         else
         {
@@ -89,7 +90,7 @@ public class PhotonNetworkManger : MonoBehaviour
             spawnPoint.transform.rotation = retuernPosition.rotation;
         }
         PhotonNetwork.LeaveRoom(true);
-       
+        StartCoroutine(GetBothItems(boothID));
         setRoomName(boothID.ToString());
 
         boothsTag = boothtype;
