@@ -94,7 +94,14 @@ public static class Player
                     Application.LoadLevel(w[1]);
                     break;
                 case "show":
-                    Show(Find(w[1], true), w.Count > 2 ? w[2] : null);
+                    if (w[1].Contains(".") && EngineHost.Live().All(g => g.name != w[1]))
+                    {
+                        ShowStatic(w[1], w.Skip(2).ToArray());
+                    }
+                    else
+                    {
+                        Show(Find(w[1], true), w.Count > 2 ? w[2] : null);
+                    }
                     break;
                 default:
                     EngineHost.Print("unknown command: " + line);
@@ -199,12 +206,30 @@ public static class Player
         for (Type t = shown.GetType(); t != typeof(Component) && t != null; t = t.BaseType)
         {
             foreach (MemberInfo m in t.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                .Where(m => (m is FieldInfo f && !f.Name.Contains("<")) || (m is PropertyInfo p && p.GetIndexParameters().Length == 0 && p.DeclaringType.Namespace == "UnityEngine")))
+                .Where(m => (m is FieldInfo f && !f.Name.Contains("<")) || (m is PropertyInfo p && p.GetIndexParameters().Length == 0 && p.GetMethod.IsPublic)))
             {
                 object value = m is FieldInfo field ? field.GetValue(shown) : ((PropertyInfo)m).GetValue(shown);
                 EngineHost.Print(component + "." + m.Name + " = " + Format(value));
             }
         }
+    }
+
+    /// <summary>
+    /// A static field, property or method of the game, Photon or the engine, e.g.
+    /// "Session.getUser" or "PhotonNetwork.playerName".
+    /// </summary>
+    static void ShowStatic(string path, string[] arguments)
+    {
+        string typeName = path.Substring(0, path.LastIndexOf('.')), member = path.Substring(typeName.Length + 1);
+        Type type = new[] { typeof(Session), typeof(PhotonNetwork), typeof(GameObject) }.Select(a => a.Assembly.GetType(typeName) ?? a.Assembly.GetType("UnityEngine." + typeName)).First(t => t != null);
+        MemberInfo m = type.GetMember(member, BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic).First();
+        object value = m is FieldInfo f ? f.GetValue(null) : m is PropertyInfo p ? p.GetValue(null) : ((MethodInfo)m).Invoke(null, arguments);
+        EngineHost.Print(path + " = " + (value != null && value.GetType().Assembly == typeof(Session).Assembly ? Fields(value) : Format(value)));
+    }
+
+    static string Fields(object value)
+    {
+        return "{" + string.Join(", ", value.GetType().GetFields().Select(f => f.Name + ": " + Format(f.GetValue(value)))) + "}";
     }
 
     static string Format(object value)
@@ -224,6 +249,10 @@ public static class Player
         if (value is IEnumerable e)
         {
             return "[" + string.Join(", ", e.Cast<object>().Select(Format)) + "]";
+        }
+        if (value != null && value.GetType().IsValueType && !value.GetType().IsPrimitive && !value.GetType().IsEnum && value.GetType().Namespace == null)
+        {
+            return Fields(value);
         }
         return value == null ? "null" : Convert.ToString(value, CultureInfo.InvariantCulture);
     }

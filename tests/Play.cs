@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs typed commands through the start, as a person would, and gives back what the players
+/// printed.
+/// </summary>
+static class Play
+{
+    public static List<string> Run(string script, params string[] players)
+    {
+        List<string> lines = new List<string>();
+        Start.Run(players.Length > 0 ? players : new[] { "a" }, new StringReader(script), lines.Add);
+        return lines;
+    }
+
+    /// <summary>
+    /// The value a "show OBJECT COMPONENT" printed for a field, the last time.
+    /// </summary>
+    public static string Field(this List<string> lines, string player, string field)
+    {
+        string prefix = player + ": " + field + " = ";
+        return lines.Last(l => l.StartsWith(prefix)).Substring(prefix.Length);
+    }
+
+    /// <summary>
+    /// Logs in, goes to Main and joins the lobby.
+    /// </summary>
+    public static string Join(string player, string email, string password = "x")
+    {
+        return string.Format("{0} type Email {1}\n{0} type Password {2}\n{0} click \"Login Button\" LoginButton\nframes 3\n{0} click Client Be_Clinet\nframes 4\n{0} click Join JoinRoom\nframes 6\n", player, email, password);
+    }
+}
