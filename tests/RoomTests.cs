@@ -1,0 +1,55 @@
+using Xunit;
+
+/// <summary>
+/// Jobs 6, 7 and 16: connecting, moving between the lobby, the hall and a booth, the server
+/// manager's rooms and the booth items.
+/// </summary>
+public class RoomTests
+{
+    /// <summary>
+    /// An exhibitor joins the lobby, walks through the Exhibit door, then to booth 1's door.
+    /// </summary>
+    static readonly string ToBooth = Play.Join("a", "Test@test.com", "1234") + "a show MainCharcter\na show PhotonNetwork.playerName\n" +
+        "a axis Vertical 1\nframes 65\na axis Vertical 0\nframes 8\na show MainCharcter\na axis Vertical 1\nframes 115\na axis Vertical 0\nframes 8\n" +
+        "a show MainCharcter\na show SceneManagement.SceneManager.sceneCount\n";
+
+    [Fact]
+    public void AvatarMovesFromLobbyToHallToBoothAndBack()
+    {
+        var lines = Play.Run(ToBooth +
+            "a click \"Back To Exhibit Button\" Back_To_Exhabit\nframes 8\na show MainCharcter\na show SceneManagement.SceneManager.sceneCount");
+        Assert.Equal("\"Player {1}\"", lines.Field("a", "PhotonNetwork.playerName"));
+        var places = lines.FindAll(l => l.StartsWith("a: MainCharcter active at"));
+        Assert.Equal(new[] { "(0.00, 0.00, 0.00)", "(100.00, 0.00, 0.00)", "(0.00, 0.00, -3.00)", "(100.00, 0.00, 0.00)" }, places.ConvertAll(l => l.Substring(26, l.IndexOf(')') - 25)));
+        Assert.Equal(new[] { "2", "1" }, lines.FindAll(l => l.StartsWith("a: SceneManagement.SceneManager.sceneCount")).ConvertAll(l => l.Substring(l.Length - 1)));
+    }
+
+    [Fact]
+    public void StatusFollowsTheConnection()
+    {
+        var lines = Play.Run("a load Main\nframes 1\na show Status\nframes 2\na show Status\nframes 1\na show Status\na show \"Join List\"\na internet off\nframes 1\na show \"Join List\"");
+        Assert.Equal(new[] { "ConnectingToMasterserver", "ConnectedToMaster", "JoinedLobby" }, lines.FindAll(l => l.StartsWith("a: Status")).ConvertAll(l => l.Split('"')[1]));
+        Assert.Contains(lines, l => l.StartsWith("a: Join List active"));
+        Assert.Contains("a: No internet Connection", lines);
+        Assert.Contains(lines, l => l.StartsWith("a: Join List inactive"));
+    }
+
+    [Fact]
+    public void ServerManagerCreatesRoomOne()
+    {
+        var lines = Play.Run("a load Server\nframes 6\na show \"Room 1 Status\"\na show \"Room 2 Status\"\na show \"Room 3 Status\"");
+        Assert.Equal(3, lines.FindAll(l => l.Contains("Status active") && l.Contains("text \"Joining\"")).Count);
+        Assert.Equal(2, lines.FindAll(l => l.StartsWith("a: CreateRoom failed")).Count);
+        Assert.Equal(1, PhotonServer.Relay.PlayerCount("v0.0.1", "1"));
+        Assert.Equal(-1, PhotonServer.Relay.PlayerCount("v0.0.1", "2"));
+    }
+
+    [Fact]
+    public void MasterClientSpawnsTheBoothItems()
+    {
+        var lines = Play.Run(ToBooth + "a show Chair\na show Table\na show Screen");
+        Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (-0.00, 90.00, 0.00) scale (1.00, 1.00, 1.00) tag Target"));
+        Assert.Contains(lines, l => l.StartsWith("a: Table active at (0.00, 0.00, 2.50) turned (-0.00, 0.00, 0.00) scale (1.50, 1.00, 1.50)"));
+        Assert.Contains(lines, l => l.StartsWith("a: Screen active at (0.00, 1.20, 4.00) turned (-0.00, 180.00, 0.00) scale (2.00, 1.20, 0.10)"));
+    }
+}
