@@ -141,14 +141,16 @@ public static class Player
 
     /// <summary>
     /// The object of that name; active ones first, then those of the local player's avatar when
-    /// mine is true, or of the others when it is false.
+    /// mine is true, or of the others when it is false. "NAME#N" takes the N-th of that order.
     /// </summary>
     static GameObject Find(string name, bool mine)
     {
-        GameObject found = EngineHost.Live().Where(g => g.name == name)
+        System.Text.RegularExpressions.Match numbered = System.Text.RegularExpressions.Regex.Match(name, "^(.*)#(\\d+)$");
+        string plain = numbered.Success ? numbered.Groups[1].Value : name;
+        GameObject found = EngineHost.Live().Where(g => g.name == plain)
             .OrderByDescending(g => g.activeInHierarchy)
             .ThenByDescending(g => (g.transform.root.gameObject.GetComponent<PhotonView>()?.isMine ?? false) == mine)
-            .FirstOrDefault();
+            .Skip(numbered.Success ? int.Parse(numbered.Groups[2].Value) - 1 : 0).FirstOrDefault();
         if (found == null)
         {
             throw new ArgumentException("no object named " + name);

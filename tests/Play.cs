@@ -34,4 +34,12 @@ static class Play
     {
         return string.Format("{0} type Email {1}\n{0} type Password {2}\n{0} click \"Login Button\" LoginButton\nframes 3\n{0} click Client Be_Clinet\nframes 4\n{0} click Join JoinRoom\nframes 6\n", player, email, password);
     }
+
+    /// <summary>
+    /// Walks from the lobby's spawn point through the Exhibit door, then to booth 1's door.
+    /// </summary>
+    public static string ToBooth(string player)
+    {
+        return string.Format("{0} axis Vertical 1\nframes 65\n{0} axis Vertical 0\nframes 8\n{0} axis Vertical 1\nframes 115\n{0} axis Vertical 0\nframes 8\n", player);
+    }
 }

@@ -99,8 +99,8 @@ namespace UnityEngine
 
         static float Degrees(double radians)
         {
-            double d = radians * 180 / Math.PI % 360;
-            return (float)(d < 0 ? d + 360 : d);
+            double d = Math.Round(radians * 180 / Math.PI, 4);
+            return (float)((d < 0 ? d + 360 : d) + 0.0);
         }
 
         public override string ToString() { return string.Format("({0:F3}, {1:F3}, {2:F3}, {3:F3})", x, y, z, w); }
