@@ -52,7 +52,13 @@ public static class Player
                     releases.Clear();
                     break;
                 case "type":
-                    InputField field = Find(w[1], true).GetComponent<InputField>();
+                    GameObject typed = Find(w[1], true);
+                    if (typed.GetComponent<Slider>() != null)
+                    {
+                        typed.GetComponent<Slider>().value = Number(w[2]);
+                        break;
+                    }
+                    InputField field = typed.GetComponent<InputField>();
                     field.text = string.Join(" ", w.Skip(2));
                     field.Select();
                     break;

@@ -48,8 +48,8 @@ public class RoomTests
     public void MasterClientSpawnsTheBoothItems()
     {
         var lines = Play.Run(ToBooth + "a show Chair\na show Table\na show Screen");
-        Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (-0.00, 90.00, 0.00) scale (1.00, 1.00, 1.00) tag Target"));
-        Assert.Contains(lines, l => l.StartsWith("a: Table active at (0.00, 0.00, 2.50) turned (-0.00, 0.00, 0.00) scale (1.50, 1.00, 1.50)"));
-        Assert.Contains(lines, l => l.StartsWith("a: Screen active at (0.00, 1.20, 4.00) turned (-0.00, 180.00, 0.00) scale (2.00, 1.20, 0.10)"));
+        Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (0.00, 90.00, 0.00) scale (1.00, 1.00, 1.00) tag Target"));
+        Assert.Contains(lines, l => l.StartsWith("a: Table active at (0.00, 0.00, 2.50) turned (0.00, 0.00, 0.00) scale (1.50, 1.00, 1.50)"));
+        Assert.Contains(lines, l => l.StartsWith("a: Screen active at (0.00, 1.20, 4.00) turned (0.00, 180.00, 0.00) scale (2.00, 1.20, 0.10)"));
     }
 }

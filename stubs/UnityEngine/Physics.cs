@@ -62,7 +62,8 @@ namespace UnityEngine
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         /// <summary>
-        /// The nearest enabled collider box the ray enters, triggers included as in Unity.
+        /// The nearest enabled collider box the ray enters, triggers included as in Unity; a box
+        /// the ray starts in is not hit.
         /// </summary>
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
@@ -97,7 +98,7 @@ namespace UnityEngine
                 far = Math.Min(far, Math.Max(t1, t2));
             }
             t = near;
-            return near <= far;
+            return near > 0 && near <= far;
         }
 
         static List<Collider> Colliders() { return EngineHost.Live().SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList(); }
