@@ -53,19 +53,6 @@ namespace PhotonServer
         }
 
         /// <summary>
-        /// The client leaves its room, as on a lost connection, and is forgotten.
-        /// </summary>
-        public static void Close(int client)
-        {
-            lock (gate)
-            {
-                if (!clients.TryGetValue(client, out Client c)) return;
-                Leave(c);
-                clients.Remove(client);
-            }
-        }
-
-        /// <summary>
         /// Runs an operation, or holds it while the client is cut.
         /// </summary>
         public static void Send(int client, params object[] operation)

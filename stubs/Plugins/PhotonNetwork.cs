@@ -107,15 +107,10 @@ public static class PhotonNetwork
             Debug.Log(call + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
             return false;
         }
-        if (string.IsNullOrEmpty(roomName) && op != "create")
-        {
-            Debug.Log(call + " failed. A roomname is required.");
-            return false;
-        }
         options = options ?? new RoomOptions();
         stateBeforeJoin = state;
         state = ClientState.Joining;
-        Send(op, string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName, player.NickName, (int)options.maxPlayers, options.isVisible);
+        Send(op, roomName, player.NickName, (int)options.maxPlayers, options.isVisible);
         return true;
     }
 
@@ -371,22 +366,6 @@ public static class PhotonNetwork
         }
         if (batch.Count > 1) Raise(Relay.Others, false, false, batch.ToArray());
     }
-
-    /// <summary>
-    /// Forgets the client's state, players and views; the relay drops the client.
-    /// </summary>
-    internal static void Reset()
-    {
-        if (clientId != 0) Relay.Close(clientId);
-        clientId = masterId = lastViewNumber = lastSceneNumber = ping = 0;
-        cut = false;
-        state = ClientState.PeerCreated;
-        outbox.Clear();
-        players.Clear();
-        views.Clear();
-        networkingPeer = new NetworkingPeer();
-        player = new PhotonPlayer(true, -1, "");
-    }
     #endregion
 }
 #endregion
@@ -423,7 +402,5 @@ public static class PhotonHost
             if (PhotonNetwork.clientId != 0) Relay.SetCut(PhotonNetwork.clientId, value);
         }
     }
-
-    public static void Reset() { PhotonNetwork.Reset(); }
 }
 #endregion

@@ -80,7 +80,6 @@ namespace UnityEngine.SceneManagement
         public int buildIndex { get; private set; }
         internal int handle;
         internal Scene(string name, int buildIndex, int handle) : this() { this.name = name; this.buildIndex = buildIndex; this.handle = handle; }
-        public bool isLoaded { get { Scene me = this; return EngineHost.loaded.Any(s => s.handle == me.handle); } }
     }
 
     /// <summary>

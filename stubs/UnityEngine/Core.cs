@@ -192,7 +192,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         internal bool started;
-        public bool isActiveAndEnabled { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
     }
 
     /// <summary>
@@ -403,23 +402,6 @@ namespace UnityEngine
         {
             co.done = true;
             coroutines.Remove(co);
-        }
-
-        /// <summary>
-        /// Forgets every object, scene, input and time, for a fresh run in the same process.
-        /// </summary>
-        public static void Reset()
-        {
-            foreach (GameObject go in Live().Where(g => g.transform.parent == null)) go.DestroyTree();
-            objects.Clear();
-            coroutines.Clear();
-            loaded.Clear();
-            CurrentScene = 0;
-            Input.Clear();
-            Time.time = 0;
-            Time.frameCount = 0;
-            Cursor.visible = true;
-            Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
     }
     #endregion

@@ -160,7 +160,7 @@ namespace UnityEngine
     #endregion
 
     #region Input
-    public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, PageUp = 280, PageDown = 281 }
+    public enum KeyCode { None = 0, Tab = 9, Return = 13, PageUp = 280, PageDown = 281 }
 
     /// <summary>
     /// Keys, mouse buttons, axes and the mouse position the host sets; presses and releases are
@@ -193,13 +193,6 @@ namespace UnityEngine
             up.UnionWith(previous.Except(held));
             previous.Clear();
             previous.UnionWith(held);
-        }
-
-        internal static void Clear()
-        {
-            foreach (HashSet<object> s in new[] { held, previous, down, up }) s.Clear();
-            axes.Clear();
-            mousePosition = Vector3.zero;
         }
     }
 

@@ -107,7 +107,6 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
         public float progress { get { return 1; } }
         public int bytesDownloaded { get { return bytes.Length; } }
-        public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url)
         {
