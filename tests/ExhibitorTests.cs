@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -11,12 +10,6 @@ public class ExhibitorTests
 {
     static readonly string Stubs = Path.Combine(Directory.GetParent(AppContext.BaseDirectory).Parent.Parent.Parent.Parent.FullName, "stubs");
 
-    static void Drive(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
 
     [Fact]
     public void SetupCameraDragsScalesAndTurnsTargets()
@@ -50,9 +43,9 @@ public class ExhibitorTests
         finally
         {
             Web_Services_Procedures procedures = new Web_Services_Procedures();
-            Drive(procedures.RemoveBoothITems("1", "1"));
-            Drive(procedures.RemoveBoothITems("1", "1"));
-            Drive(procedures.AddItem(1, 1, 1.5f, 0, 2, 0, 90, 0, 1, 1, 1));
+            Play.Drive(procedures.RemoveBoothITems("1", "1"));
+            Play.Drive(procedures.RemoveBoothITems("1", "1"));
+            Play.Drive(procedures.AddItem(1, 1, 1.5f, 0, 2, 0, 90, 0, 1, 1, 1));
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -41,5 +42,15 @@ static class Play
     public static string ToBooth(string player)
     {
         return string.Format("{0} axis Vertical 1\nframes 65\n{0} axis Vertical 0\nframes 8\n{0} axis Vertical 1\nframes 115\n{0} axis Vertical 0\nframes 8\n", player);
+    }
+
+    /// <summary>
+    /// Runs a web service call of the game to its end; the requests finish as they are sent.
+    /// </summary>
+    public static void Drive(IEnumerator routine)
+    {
+        while (routine.MoveNext())
+        {
+        }
     }
 }

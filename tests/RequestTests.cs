@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Xunit;
 
@@ -17,19 +16,13 @@ public class RequestTests
     static jsonUser[] AliceFriends(string remove = null)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
-        Drive(procedures.LoginService("alice@expo.example", "x"));
+        Play.Drive(procedures.LoginService("alice@expo.example", "x"));
         Session.setUser(procedures.userData());
-        Drive(remove == null ? procedures.Friendlist() : procedures.RemoveFriend(remove));
+        Play.Drive(remove == null ? procedures.Friendlist() : procedures.RemoveFriend(remove));
         Session.End_Session();
         return procedures.FriendListData();
     }
 
-    static void Drive(IEnumerator routine)
-    {
-        while (routine.MoveNext())
-        {
-        }
-    }
 
     [Fact]
     public void FriendRequestDeclinedThenAccepted()

@@ -9,15 +9,19 @@ public class RoomTests
     /// <summary>
     /// An exhibitor joins the lobby, walks through the Exhibit door, then to booth 1's door.
     /// </summary>
-    static readonly string ToBooth = Play.Join("a", "Test@test.com", "1234") + "a show MainCharcter\na show PhotonNetwork.playerName\n" +
+    static readonly string Walk = "a show MainCharcter\na show PhotonNetwork.playerName\n" +
         "a axis Vertical 1\nframes 65\na axis Vertical 0\nframes 8\na show MainCharcter\na axis Vertical 1\nframes 115\na axis Vertical 0\nframes 8\n" +
         "a show MainCharcter\na show SceneManagement.SceneManager.sceneCount\n";
+
+    static readonly string ToBooth = Play.Join("a", "Test@test.com", "1234") + Walk;
 
     [Fact]
     public void AvatarMovesFromLobbyToHallToBoothAndBack()
     {
-        var lines = Play.Run(ToBooth +
-            "a click \"Back To Exhibit Button\" Back_To_Exhabit\nframes 8\na show MainCharcter\na show SceneManagement.SceneManager.sceneCount");
+        var lines = Play.Run(Play.Join("a", "Test@test.com", "1234") + Play.Join("b", "alice@expo.example") + "b show MainCharcter#2\n" + Walk +
+            "b show MainCharcter#2\na click \"Back To Exhibit Button\" Back_To_Exhabit\nframes 8\na show MainCharcter\na show SceneManagement.SceneManager.sceneCount", "a", "b");
+        Assert.Contains(lines, l => l.StartsWith("b: MainCharcter active at (0.00, 0.00, 0.00)") && l.Contains("tag Player"));
+        Assert.Contains("b: error: no object named MainCharcter#2", lines);
         Assert.Equal("\"Player {1}\"", lines.Field("a", "PhotonNetwork.playerName"));
         var places = lines.FindAll(l => l.StartsWith("a: MainCharcter active at"));
         Assert.Equal(new[] { "(0.00, 0.00, 0.00)", "(100.00, 0.00, 0.00)", "(0.00, 0.00, -3.00)", "(100.00, 0.00, 0.00)" }, places.ConvertAll(l => l.Substring(26, l.IndexOf(')') - 25)));

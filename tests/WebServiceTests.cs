@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Linq;
 using Xunit;
 using W = Web_Services_Procedures;
@@ -16,15 +15,11 @@ public class WebServiceTests : System.IDisposable
         Session.setUser(before);
     }
 
-    static void Drive(IEnumerator e)
-    {
-        while (e.MoveNext()) { }
-    }
 
     static W As(string email)
     {
         W p = new W();
-        Drive(p.LoginService(email, "x"));
+        Play.Drive(p.LoginService(email, "x"));
         Session.setUser(p.userData());
         return p;
     }
@@ -37,7 +32,7 @@ public class WebServiceTests : System.IDisposable
         W p = As("Test@test.com");
         Assert.Equal("Test Furniture Co.", p.userData().Company);
         Assert.Equal("Exhibitor", p.userData().UserType);
-        Drive(p.LoginService("nobody@expo.example", "x"));
+        Play.Drive(p.LoginService("nobody@expo.example", "x"));
         Assert.Null(p.userData());
     }
 
@@ -45,13 +40,13 @@ public class WebServiceTests : System.IDisposable
     public void Catalogue_AnswersComeFromTheSeed()
     {
         W p = new W();
-        Drive(p.AllCountries());
-        Drive(p.AllCategories());
-        Drive(p.Countries("Electronics"));
-        Drive(p.Categories("Japan"));
-        Drive(p.CTExhibit("Electronics"));
-        Drive(p.CNExhibit("Japan"));
-        Drive(p.Exihibitor("bob@expo.example"));
+        Play.Drive(p.AllCountries());
+        Play.Drive(p.AllCategories());
+        Play.Drive(p.Countries("Electronics"));
+        Play.Drive(p.Categories("Japan"));
+        Play.Drive(p.CTExhibit("Electronics"));
+        Play.Drive(p.CNExhibit("Japan"));
+        Play.Drive(p.Exihibitor("bob@expo.example"));
         Assert.Equal(new[] { "Egypt", "Furniture", "Screens and Sound", "Germany", "Modern Living", "Furniture", "Brown Displays Ltd." },
             new[] { p.Cndata().CountryName, p.Cadata().CategoryName, p.TexData().ExhibitName, p.TexData().country.CountryName,
                 p.NexData().ExhibitName, p.NexData().category.CategoryName, p.exihibitorData().Company });
@@ -66,17 +61,17 @@ public class WebServiceTests : System.IDisposable
         const string fb = "https://www.facebook.com/bob-brown", tw = "https://twitter.com/bob_brown";
         try
         {
-            Drive(p.AddFacebook(fb));
-            Drive(p.AddTwitter(tw));
+            Play.Drive(p.AddFacebook(fb));
+            Play.Drive(p.AddTwitter(tw));
             Assert.Equal(fb, p.FacebookData().FacebookLink);
             Assert.Equal(new[] { fb, tw }, new[] { p.TwitterData().FacebookLink, p.TwitterData().TwitterLink });
-            Drive(p.Exihibitor("bob@expo.example"));
+            Play.Drive(p.Exihibitor("bob@expo.example"));
             Assert.Equal(tw, p.exihibitorData().TwitterLink);
         }
         finally
         {
-            Drive(p.AddFacebook(bob.FacebookLink));
-            Drive(p.AddTwitter(bob.TwitterLink));
+            Play.Drive(p.AddFacebook(bob.FacebookLink));
+            Play.Drive(p.AddTwitter(bob.TwitterLink));
         }
         Assert.Equal(new[] { "", "" }, new[] { p.TwitterData().FacebookLink, p.TwitterData().TwitterLink });
     }
@@ -87,27 +82,27 @@ public class WebServiceTests : System.IDisposable
         W p = As("alice@expo.example");
         try
         {
-            Drive(p.AddFriend("a@a.com"));
-            Drive(p.Friendlist());
+            Play.Drive(p.AddFriend("a@a.com"));
+            Play.Drive(p.Friendlist());
             Assert.Equal(new[] { "alice@expo.example", "a@a.com" }, new[] { p.addFriendData().ExhibitorEmail, p.addFriendData().FriendEmail });
             Assert.Equal(new[] { "a@a.com" }, p.FriendListData().Select(u => u.Email));
-            Drive(p.RemoveFriend("a@a.com"));
-            Drive(p.Friendlist());
+            Play.Drive(p.RemoveFriend("a@a.com"));
+            Play.Drive(p.Friendlist());
             Assert.Equal(p.addFriendData().FriendshipId, p.RemoveFriendData().FriendshipId);
             Assert.Empty(p.FriendListData());
-            Drive(p.AddFriend("a@a.com"));
-            Drive(p.AddFriend("bob@expo.example"));
-            Drive(p.ClFriend());
-            Drive(p.Friendlist());
+            Play.Drive(p.AddFriend("a@a.com"));
+            Play.Drive(p.AddFriend("bob@expo.example"));
+            Play.Drive(p.ClFriend());
+            Play.Drive(p.Friendlist());
             Assert.Equal("a@a.com", p.ClearFriendData().FriendEmail);
             Assert.Empty(p.FriendListData());
         }
         finally
         {
-            Drive(p.ClFriend());
+            Play.Drive(p.ClFriend());
         }
         W a = As("a@a.com");
-        Drive(a.Friendlist());
+        Play.Drive(a.Friendlist());
         Assert.Equal(new[] { "Test@test.com" }, a.FriendListData().Select(u => u.Email));
     }
 
@@ -117,31 +112,31 @@ public class WebServiceTests : System.IDisposable
         W p = As("bob@expo.example");
         try
         {
-            Drive(p.CheckBoothExhibit("18"));
-            Drive(p.BoothExhibit());
+            Play.Drive(p.CheckBoothExhibit("18"));
+            Play.Drive(p.BoothExhibit());
             Assert.Null(p.CHboothExhibitorData());
             Assert.Null(p.boothExhibitorData());
-            Drive(p.RESBoothExhibit("18"));
-            Drive(p.CheckBoothExhibit("18"));
-            Drive(p.BoothExhibit());
-            Drive(p.BoothOfExhibit());
-            Drive(p.NotFreeBooths());
-            Drive(p.FreeBooths());
+            Play.Drive(p.RESBoothExhibit("18"));
+            Play.Drive(p.CheckBoothExhibit("18"));
+            Play.Drive(p.BoothExhibit());
+            Play.Drive(p.BoothOfExhibit());
+            Play.Drive(p.NotFreeBooths());
+            Play.Drive(p.FreeBooths());
             Assert.Equal("bob@expo.example", p.CHboothExhibitorData().ExhibitorEmail);
             Assert.Equal(new[] { 18, 18 }, new[] { p.boothExhibitorData().BoothId, p.CountboothExhibitorData().BoothId });
             Assert.Contains(p.NotboothData(), b => b.BoothId == 1);
             Assert.Equal("Modern Living", p.NotboothData().Single(b => b.BoothId == 18).exhibit.ExhibitName);
             Assert.Equal(Enumerable.Range(1, 18).First(i => p.NotboothData().All(b => b.BoothId != i)), p.boothData().BoothId);
-            Drive(p.REMBoothExhibit("18"));
-            Drive(p.CheckBoothExhibit("18"));
-            Drive(p.NotFreeBooths());
+            Play.Drive(p.REMBoothExhibit("18"));
+            Play.Drive(p.CheckBoothExhibit("18"));
+            Play.Drive(p.NotFreeBooths());
             Assert.Equal("bob@expo.example", p.REMboothExhibitorData().ExhibitorEmail);
             Assert.Null(p.CHboothExhibitorData());
             Assert.DoesNotContain(p.NotboothData(), b => b.BoothId == 18);
         }
         finally
         {
-            Drive(p.REMBoothExhibit("18"));
+            Play.Drive(p.REMBoothExhibit("18"));
         }
     }
 
@@ -152,28 +147,28 @@ public class WebServiceTests : System.IDisposable
         float[] at = { 1.5f, 0f, -2.25f, 0f, 90f, 0f, 1f, 2f, 0.5f };
         try
         {
-            Drive(p.ItemInBooth(17));
+            Play.Drive(p.ItemInBooth(17));
             Assert.Empty(p.boothItemData());
-            Drive(p.AddItem(17, 2, at[0], at[1], at[2], at[3], at[4], at[5], at[6], at[7], at[8]));
-            Drive(p.ItemInBooth(17));
+            Play.Drive(p.AddItem(17, 2, at[0], at[1], at[2], at[3], at[4], at[5], at[6], at[7], at[8]));
+            Play.Drive(p.ItemInBooth(17));
             Assert.Equal("Table", p.AddItemData().item.ItemName);
             Assert.Equal(at, Place(p.AddItemData()));
             Assert.Equal(at, Place(p.boothItemData().Single()));
-            Drive(p.RemoveBoothITems("17", "2"));
-            Drive(p.ItemInBooth(17));
+            Play.Drive(p.RemoveBoothITems("17", "2"));
+            Play.Drive(p.ItemInBooth(17));
             Assert.Equal(p.AddItemData().BoothItemId, p.RemoveItemData().BoothItemId);
             Assert.Empty(p.boothItemData());
-            Drive(p.AddItem(17, 1, 0, 0, 0, 0, 0, 0, 1, 1, 1));
-            Drive(p.AddItem(17, 3, 0, 0, 0, 0, 0, 0, 1, 1, 1));
-            Drive(p.ClearItemInBooth("17"));
-            Drive(p.ItemInBooth(17));
+            Play.Drive(p.AddItem(17, 1, 0, 0, 0, 0, 0, 0, 1, 1, 1));
+            Play.Drive(p.AddItem(17, 3, 0, 0, 0, 0, 0, 0, 1, 1, 1));
+            Play.Drive(p.ClearItemInBooth("17"));
+            Play.Drive(p.ItemInBooth(17));
             Assert.Empty(p.boothItemData());
-            Drive(p.ItemInBooth(1));
+            Play.Drive(p.ItemInBooth(1));
             Assert.Equal(3, p.boothItemData().Length);
         }
         finally
         {
-            Drive(p.ClearItemInBooth("17"));
+            Play.Drive(p.ClearItemInBooth("17"));
         }
     }
 
@@ -184,25 +179,25 @@ public class WebServiceTests : System.IDisposable
         const string url = "http://www.expo-files.example/l.png";
         try
         {
-            Drive(p.AddItem("Lamp", url));
+            Play.Drive(p.AddItem("Lamp", url));
             Item lamp = p.itemData();
             Assert.Equal(new[] { "Lamp", url, "4" }, new[] { lamp.ItemName, lamp.ItemImageURL, lamp.ExhibitorId });
-            Drive(p.RemoveItem(lamp.ItemId.ToString()));
+            Play.Drive(p.RemoveItem(lamp.ItemId.ToString()));
             Assert.Equal(lamp.ItemId, p.DitemData().ItemId);
-            Drive(p.AddItem("Vase", ""));
+            Play.Drive(p.AddItem("Vase", ""));
             int vase = p.itemData().ItemId;
-            Drive(p.AddItem("Sofa", ""));
+            Play.Drive(p.AddItem("Sofa", ""));
             int sofa = p.itemData().ItemId;
-            Drive(p.ClearItem());
+            Play.Drive(p.ClearItem());
             Assert.Equal(vase, p.ClearItemData().ItemId);
-            Drive(p.RemoveItem(sofa.ToString()));
+            Play.Drive(p.RemoveItem(sofa.ToString()));
             Assert.Null(p.DitemData());
-            Drive(p.ItemInBooth(1));
+            Play.Drive(p.ItemInBooth(1));
             Assert.Equal(3, p.boothItemData().Length);
         }
         finally
         {
-            Drive(p.ClearItem());
+            Play.Drive(p.ClearItem());
         }
     }
 }
