@@ -82,7 +82,6 @@ namespace UnityEngine
         bool activeSelfValue = true;
         public string tag = "Untagged";
         public Transform transform { get; private set; }
-        public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
 
