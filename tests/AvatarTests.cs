@@ -2,8 +2,8 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 11: the avatar's setup on its owner and on the others, walking and looking, and
-/// picking another player.
+/// Jobs 9 to 11: the avatar's setup on its owner and on the others, walking and looking (the
+/// avatar and the Login scene's Moving object), and picking another player.
 /// </summary>
 public class AvatarTests
 {
@@ -22,6 +22,19 @@ public class AvatarTests
         Assert.Contains("a: Transform.localPosition = (0.00, 0.00, -4.00)", lines);
         Assert.Equal("(0.00, 0.00, -0.00)", lines.Field("a", "Transform.localPosition"));
         Assert.Equal("7", lines.Field("a", "PlayerPrefs.GetFloat"));
+    }
+
+    /// <summary>
+    /// The Login scene's Moving object walks back at half speed and turns 2 degrees a frame.
+    /// </summary>
+    [Fact]
+    public void MovingWalksAndTurnsWithTheSticks()
+    {
+        var lines = Play.Run("a type Email alice@expo.example\na type Password x\na click \"Login Button\" LoginButton\nframes 3\n" +
+            "a axis Vertical -1\nframes 25\na show Moving\na axis Horizontal 1\nframes 10\na show Moving\na show Moving Animator");
+        Assert.Contains(lines, l => l.StartsWith("a: Moving active at (0.00, 0.00, -1.00) turned (0.00, 0.00, 0.00)"));
+        Assert.Contains(lines, l => l.StartsWith("a: Moving active at (0.33, 0.00, -1.46) turned (0.00, 20.00, 0.00)"));
+        Assert.Equal("{\"X\": 1, \"Y\": -1}", lines.Field("a", "Animator.parameters"));
     }
 
     [Fact]
