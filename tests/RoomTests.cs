@@ -48,12 +48,21 @@ public class RoomTests
         Assert.Equal(-1, PhotonServer.Relay.PlayerCount("v0.0.1", "2"));
     }
 
+    /// <summary>
+    /// The first visitor of booth 1 spawns its items; a second visitor who comes later sees each
+    /// once, at its saved place, rotation and scale.
+    /// </summary>
     [Fact]
     public void MasterClientSpawnsTheBoothItems()
     {
-        var lines = Play.Run(ToBooth + "a show Chair\na show Table\na show Screen");
-        Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (0.00, 90.00, 0.00) scale (1.00, 1.00, 1.00) tag Target"));
-        Assert.Contains(lines, l => l.StartsWith("a: Table active at (0.00, 0.00, 2.50) turned (0.00, 0.00, 0.00) scale (1.50, 1.00, 1.50)"));
-        Assert.Contains(lines, l => l.StartsWith("a: Screen active at (0.00, 1.20, 4.00) turned (0.00, 180.00, 0.00) scale (2.00, 1.20, 0.10)"));
+        var lines = Play.Run(ToBooth + Play.Join("b", "alice@expo.example") + Play.ToBooth("b") +
+            "a show Chair\na show Table\na show Screen\nb show Chair\nb show Table\nb show Screen\nb show Chair#2\nb show Table#2\nb show Screen#2", "a", "b");
+        foreach (string player in new[] { "a", "b" })
+        {
+            Assert.Contains(lines, l => l.StartsWith(player + ": Chair active at (1.50, 0.00, 2.00) turned (0.00, 90.00, 0.00) scale (1.00, 1.00, 1.00) tag Target"));
+            Assert.Contains(lines, l => l.StartsWith(player + ": Table active at (0.00, 0.00, 2.50) turned (0.00, 0.00, 0.00) scale (1.50, 1.00, 1.50)"));
+            Assert.Contains(lines, l => l.StartsWith(player + ": Screen active at (0.00, 1.20, 4.00) turned (0.00, 180.00, 0.00) scale (2.00, 1.20, 0.10)"));
+        }
+        Assert.Equal(3, lines.FindAll(l => l.StartsWith("b: ") && l.Contains(" inactive ") && l.Contains("tag Untagged")).Count);
     }
 }

@@ -20,6 +20,11 @@ public enum ClientState
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
 
 /// <summary>
+/// Which parts of an observed Transform a PhotonView synchronises.
+/// </summary>
+public enum OnSerializeTransform { OnlyPosition, OnlyRotation, OnlyScale, PositionAndRotation, All }
+
+/// <summary>
 /// maxPlayers 0 means no limit.
 /// </summary>
 public class RoomOptions

@@ -106,9 +106,11 @@ public class PhotonView : UnityEngine.MonoBehaviour
     public int ownerId;
     public object[] instantiationData;
     /// <summary>
-    /// A Transform sends its position and rotation; an IPunObservable writes its own values.
+    /// A Transform sends the parts onSerializeTransformOption names; an IPunObservable writes its
+    /// own values.
     /// </summary>
     public List<Component> ObservedComponents = new List<Component>();
+    public OnSerializeTransform onSerializeTransformOption = OnSerializeTransform.PositionAndRotation;
     internal GameObject root;
 
     public bool isSceneView { get { return ownerId == 0; } }
@@ -219,10 +221,27 @@ public class PhotonView : UnityEngine.MonoBehaviour
             try
             {
                 if (!(c is Transform t)) (c as IPunObservable)?.OnPhotonSerializeView(stream, info);
-                else if (stream.isWriting) { stream.SendNext(t.position); stream.SendNext(t.rotation); }
-                else { t.position = (Vector3)stream.ReceiveNext(); t.rotation = (Quaternion)stream.ReceiveNext(); }
+                else SerializeTransform(t, stream);
             }
             catch (Exception e) { Debug.Log(e.GetType().Name + ": " + e.Message + " in OnPhotonSerializeView of view " + viewID); }
+        }
+    }
+
+    void SerializeTransform(Transform t, PhotonStream stream)
+    {
+        OnSerializeTransform o = onSerializeTransformOption;
+        bool all = o == OnSerializeTransform.All, both = o == OnSerializeTransform.PositionAndRotation;
+        if (all || both || o == OnSerializeTransform.OnlyPosition)
+        {
+            if (stream.isWriting) stream.SendNext(t.position); else t.position = (Vector3)stream.ReceiveNext();
+        }
+        if (all || both || o == OnSerializeTransform.OnlyRotation)
+        {
+            if (stream.isWriting) stream.SendNext(t.rotation); else t.rotation = (Quaternion)stream.ReceiveNext();
+        }
+        if (all || o == OnSerializeTransform.OnlyScale)
+        {
+            if (stream.isWriting) stream.SendNext(t.localScale); else t.localScale = (Vector3)stream.ReceiveNext();
         }
     }
 }
