@@ -30,7 +30,7 @@ public class AvatarTests
     [Fact]
     public void MovingWalksAndTurnsWithTheSticks()
     {
-        var lines = Play.Run("a type Email alice@expo.example\na type Password x\na click \"Login Button\" LoginButton\nframes 3\n" +
+        var lines = Play.Run(Play.Login("a", "alice@expo.example") +
             "a axis Vertical -1\nframes 25\na show Moving\na axis Horizontal 1\nframes 10\na show Moving\na show Moving Animator");
         Assert.Contains(lines, l => l.StartsWith("a: Moving active at (0.00, 0.00, -1.00) turned (0.00, 0.00, 0.00)"));
         Assert.Contains(lines, l => l.StartsWith("a: Moving active at (0.33, 0.00, -1.46) turned (0.00, 20.00, 0.00)"));
@@ -40,7 +40,7 @@ public class AvatarTests
     [Fact]
     public void OwnerAndOtherCopiesAreSetUp()
     {
-        var lines = Play.Run(Play.Join("a", "Test@test.com", "1234") + "b type Email alice@expo.example\nb type Password x\nb click \"Login Button\" LoginButton\nframes 3\n" +
+        var lines = Play.Run(Play.Join("a", "Test@test.com", "1234") + Play.Login("b", "alice@expo.example") +
             "b click Right Right\nb click Right Right\nb click Client Be_Clinet\nframes 4\nb click Join JoinRoom\nframes 8\n" +
             "a show \"Avatar Camera\"\na show \"Main Camera\"\na show _Manager ChatGui\nb show _Manager ChatGui\na show \"Model 2\"\n" +
             "a show MainCharcter#2\na show MainCharcter#2 PlayerController\na show MainCharcter#2 Animator\na show MainCharcter#2 PlayerSetup\n" +

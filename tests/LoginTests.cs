@@ -52,7 +52,7 @@ public class LoginTests
     [Fact]
     public void PickedCharacterIsTheAvatarsModel()
     {
-        var lines = Play.Run("a type Email alice@expo.example\na type Password x\na click \"Login Button\" LoginButton\nframes 3\n" +
+        var lines = Play.Run(Play.Login("a", "alice@expo.example") +
             "a click Right Right\na click Right Right\na click Right Right\na show \"Character Image\" Image\na click Left left\na show \"Character Image\" Image\n" +
             "a click Client Be_Clinet\nframes 4\na click Join JoinRoom\nframes 6\na show MainCharcter PhotonView\na show \"Model 1\"\na show \"Model 2\"");
         Assert.Contains("a: Image.sprite = Character 2", lines);

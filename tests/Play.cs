@@ -29,11 +29,19 @@ static class Play
     }
 
     /// <summary>
+    /// Types the e-mail and password and presses the login button.
+    /// </summary>
+    public static string Login(string player, string email, string password = "x")
+    {
+        return string.Format("{0} type Email {1}\n{0} type Password {2}\n{0} click \"Login Button\" LoginButton\nframes 3\n", player, email, password);
+    }
+
+    /// <summary>
     /// Logs in, goes to Main and joins the lobby.
     /// </summary>
     public static string Join(string player, string email, string password = "x")
     {
-        return string.Format("{0} type Email {1}\n{0} type Password {2}\n{0} click \"Login Button\" LoginButton\nframes 3\n{0} click Client Be_Clinet\nframes 4\n{0} click Join JoinRoom\nframes 6\n", player, email, password);
+        return Login(player, email, password) + string.Format("{0} click Client Be_Clinet\nframes 4\n{0} click Join JoinRoom\nframes 6\n", player);
     }
 
     /// <summary>
