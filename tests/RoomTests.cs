@@ -26,6 +26,7 @@ public class RoomTests
         var places = lines.FindAll(l => l.StartsWith("a: MainCharcter active at"));
         Assert.Equal(new[] { "(0.00, 0.00, 0.00)", "(100.00, 0.00, 0.00)", "(0.00, 0.00, -3.00)", "(100.00, 0.00, 0.00)" }, places.ConvertAll(l => l.Substring(26, l.IndexOf(')') - 25)));
         Assert.Equal(new[] { "2", "1" }, lines.FindAll(l => l.StartsWith("a: SceneManagement.SceneManager.sceneCount")).ConvertAll(l => l.Substring(l.Length - 1)));
+        Assert.DoesNotContain(lines, l => l.Contains("Exception"));
     }
 
     [Fact]

@@ -133,7 +133,7 @@ public class Store
             case "BoothsOfExhibitor_M": return Rv(reservations.Find(r => r.ExhibitorId == u?.Id));
             case "FreeBooths": return Bo(booths.Find(x => !Taken(x)));
             case "NotFreeBooths": return booths.Where(Taken).Select(Bo).ToList();
-            case "ItemsInBooth": return b == null ? null : boothItems.Where(i => i.BoothId == b.BoothId).Select(Bi).ToList();
+            case "ItemsInBooth": return boothItems.Where(i => i.BoothId == Int(q("BoothId"))).Select(Bi).ToList();
             case "AddItemInBooth":
                 var it = items.Find(i => i.ItemId == itemId);
                 if (b == null || it == null) return null;
