@@ -92,7 +92,8 @@ public class Store
     object Run(string name, Func<string, string> q)
     {
         User u = U(q("UserName")) ?? U(q("Email")), v = U(q("FriendUserName"));
-        Booth b = booths.Find(x => x.BoothId == Int(q("BoothId")));
+        int boothId = Int(q("BoothId"));
+        Booth b = booths.Find(x => x.BoothId == boothId);
         int itemId = Int(q("ItemId"));
         switch (name)
         {
@@ -133,7 +134,7 @@ public class Store
             case "BoothsOfExhibitor_M": return Rv(reservations.Find(r => r.ExhibitorId == u?.Id));
             case "FreeBooths": return Bo(booths.Find(x => !Taken(x)));
             case "NotFreeBooths": return booths.Where(Taken).Select(Bo).ToList();
-            case "ItemsInBooth": return boothItems.Where(i => i.BoothId == Int(q("BoothId"))).Select(Bi).ToList();
+            case "ItemsInBooth": return boothItems.Where(i => i.BoothId == boothId).Select(Bi).ToList();
             case "AddItemInBooth":
                 var it = items.Find(i => i.ItemId == itemId);
                 if (b == null || it == null) return null;
