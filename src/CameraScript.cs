@@ -67,7 +67,7 @@ public class CameraScript : MonoBehaviour {
 				// sensitivity 0.7 the target turns by -0.7 each frame.
 				float  rotazione = (-(rotation_Dieriction_ABC)*sensitivity_ABC);
 				
-				target.transform.Rotate( new Vector3(target.transform.rotation.x, rotazione, target.transform.rotation.z));
+				target.transform.Rotate( new Vector3(0, rotazione, 0));
 			}
     	}
 

@@ -41,9 +41,10 @@ public class DownloadPriceList : MonoBehaviour
         else
         {
             Debug.Log("Download succes");
-            // The path is relative to the working directory. On error nothing is written.
-            File.WriteAllBytes("Assets/{0}PriceList.pdf", www.bytes);
+            // Saved under the exhibitor's name in the persistent data folder. On error nothing is written.
+            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}PriceList.pdf", URL), www.bytes);
         }
+        www.Dispose();
 
     }
 }

@@ -23,7 +23,7 @@ public class LoadImage : MonoBehaviour
     /// <summary>
     /// newLink is the pdf postform link. link is postform link with ~ signs.
     /// 
-    /// With the help of www postform logic, script get pdf or image. Then the script save it to the assets folder.
+    /// With the help of www postform logic, script get pdf or image. Then the script save it to the persistent data folder.
     /// </summary>
     /// <param name="URL">string URL from Profile</param>
     /// <returns></returns>
@@ -51,8 +51,9 @@ public class LoadImage : MonoBehaviour
         else
         {
             Debug.Log("Download succes");
-            // The path is relative to the working directory. On error only a log line is written.
-            File.WriteAllBytes("Assets/{0}Ecatalog.pdf", www.bytes);
+            // Saved under the exhibitor's name in the persistent data folder. On error only a log line is written.
+            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}Ecatalog.pdf", URL), www.bytes);
         }
+        www.Dispose();
     }
 }

@@ -58,17 +58,18 @@ public class Mailsender : MonoBehaviour
         else
         {
             Debug.Log("Download succes");
-            // The path is used literally, braces included, because no formatting is applied to it.
-            File.WriteAllBytes("Assets/{0}Ecard.pdf", www.bytes);
+            // Saved under the exhibitor's name where SendEmail reads it.
+            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}Ecard.pdf", URL), www.bytes);
 
         }
+        www.Dispose();
     }
 
     //sending email of the ecard
     public void SendEmail()
     {
         string Destination = String.Empty;
-        string CatalogName = "{0}Ecard.pdf";
+        string CatalogName = string.Format("{0}Ecard.pdf", url);
         string path = String.Empty;
 
         Destination = Application.persistentDataPath + "/" + CatalogName;
@@ -80,6 +81,12 @@ public class Mailsender : MonoBehaviour
             // This loop does not yield, so SendEmail returns only after the load has completed.
             while (!load.isDone)
             {
+            }
+            // Nothing is written or sent when the packaged copy cannot be read.
+            if (!string.IsNullOrEmpty(load.error))
+            {
+                Debug.Log("Load failed" + load.error);
+                return;
             }
             File.WriteAllBytes(Destination, load.bytes);
         }
@@ -121,6 +128,12 @@ public class Mailsender : MonoBehaviour
         catch (System.Exception ex)
         {
             Debug.Log(ex.GetBaseException());
+        }
+        finally
+        {
+            // Disposing the message also closes the attachment's file.
+            Email.Dispose();
+            smtpServer.Dispose();
         }
     }
 

@@ -232,7 +232,11 @@ public class PhotonNetworkManger : MonoBehaviour
         // holds.
         if (PhotonNetwork.connectionStateDetailed.ToString() == "PeerCreated" || Application.internetReachability == NetworkReachability.NotReachable)
         {
-            JoinList.SetActive(false);
+            // Managers made with new, as PhotonServerManger's, have no JoinList.
+            if (JoinList != null)
+            {
+                JoinList.SetActive(false);
+            }
             PhotonNetwork.ConnectUsingSettings(VERSION);
             Debug.Log("No internet Connection");
         }

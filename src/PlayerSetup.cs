@@ -792,6 +792,11 @@ public class PlayerSetup : Photon.MonoBehaviour, IPunObservable
     /// <param name="other"></param>
     private void OnTriggerEnter(Collider other)
     {
+        // Only the own avatar moves this client between rooms, not another player's copy.
+        if (!photonView.isMine)
+        {
+            return;
+        }
         // if in lobby
         if (other.gameObject.tag == "Lobby")
         {

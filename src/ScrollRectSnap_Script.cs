@@ -117,14 +117,16 @@ public class ScrollRectSnap_Script : MonoBehaviour {
 
     public void button_Slerp()
     {
-        StopCoroutine(LerpObject());
-        StartCoroutine(LerpObject());
+        StopCoroutine("LerpObject");
+        StartCoroutine("LerpObject");
     }
 
     IEnumerator LerpObject()
     {
+        current_Time = 0;
         while (current_Time <= time_Scale)
         {
+            current_Time += Time.deltaTime;
             yield return null;
         }
 

@@ -39,7 +39,7 @@ public class ScrollToSnapBT : MonoBehaviour
         BtnDistance = (int)Mathf.Abs(bttn[1].GetComponent<RectTransform>().anchoredPosition.x - bttn[0].GetComponent<RectTransform>().anchoredPosition.x);
 
         //set the start position of the small slider
-        panel.anchoredPosition = new Vector2((StartBtn - 1) * -200, 0);
+        panel.anchoredPosition = new Vector2((StartBtn - 1) * -BtnDistance, 0);
 
 
     }

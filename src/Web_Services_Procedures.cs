@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -74,7 +75,7 @@ public class Web_Services_Procedures : MonoBehaviour
 
         yield return www.Send();
 
-        jsonUser = JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
+        jsonUser = www.error != null ? null : JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -101,7 +102,7 @@ public class Web_Services_Procedures : MonoBehaviour
          var url = "http://www.expo-portal.example/api/ExhibitinServices/ExhibitorByEmail?Email=" + exihibitor;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        exihibitotr = JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
+        exihibitotr = www.error != null ? null : JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -126,7 +127,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/AllCountries";
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        can = JsonUtility.FromJson<Country>(www.downloadHandler.text);
+        can = www.error != null ? null : JsonUtility.FromJson<Country>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -151,7 +152,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/AllCategories";
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        cat = JsonUtility.FromJson<Category>(www.downloadHandler.text);
+        cat = www.error != null ? null : JsonUtility.FromJson<Category>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -175,7 +176,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/CountriesInCategory?CountryName=" + cat;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Ncat = JsonUtility.FromJson<Category>(www.downloadHandler.text);
+        Ncat = www.error != null ? null : JsonUtility.FromJson<Category>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -199,7 +200,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/CategoriesInCountry?CategoryName=" + can;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Tcan = JsonUtility.FromJson<Country>(www.downloadHandler.text);
+        Tcan = www.error != null ? null : JsonUtility.FromJson<Country>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -223,7 +224,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/ExhibitsInCategory?CategoryName=" + cat;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Tex = JsonUtility.FromJson<Exhibit>(www.downloadHandler.text);
+        Tex = www.error != null ? null : JsonUtility.FromJson<Exhibit>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -247,7 +248,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/ExhibitsInCountry?CountryName=" + can;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Nex = JsonUtility.FromJson<Exhibit>(www.downloadHandler.text);
+        Nex = www.error != null ? null : JsonUtility.FromJson<Exhibit>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -269,11 +270,11 @@ public class Web_Services_Procedures : MonoBehaviour
 
         form.AddField("link", link);
         var email = Session.getUser().Email;
-        var url = "http://www.expo-portal.example/api/ExhibitinServices/AddFacebookLink?Link=" + link + "&email=" + email;
+        var url = "http://www.expo-portal.example/api/ExhibitinServices/AddFacebookLink?Link=" + System.Uri.EscapeDataString(link) + "&email=" + email;
 
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        facebookUser = JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
+        facebookUser = www.error != null ? null : JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -295,10 +296,10 @@ public class Web_Services_Procedures : MonoBehaviour
         form.AddField("link", link);
 
         var email = Session.getUser().Email;
-        var url = "http://www.expo-portal.example/api/ExhibitinServices/AddTwitterLink?Link=" + link + "&email=" + email;
+        var url = "http://www.expo-portal.example/api/ExhibitinServices/AddTwitterLink?Link=" + System.Uri.EscapeDataString(link) + "&email=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        twitterUser = JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
+        twitterUser = www.error != null ? null : JsonUtility.FromJson<jsonUser>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -324,7 +325,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/AddFriend?UserName=" + email + "&FriendUserName=" + Friend;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        FriendUser = JsonUtility.FromJson<jsonFriend>(www.downloadHandler.text);
+        FriendUser = www.error != null ? null : JsonUtility.FromJson<jsonFriend>(www.downloadHandler.text);
 
        
        
@@ -333,7 +334,7 @@ public class Web_Services_Procedures : MonoBehaviour
             Debug.Log("error" + www.error);
 
         }
-        else if (www.downloadHandler.text != null)
+        else if (FriendUser != null)
         {
             Debug.Log("all" + FriendUser.FriendEmail);
         }
@@ -351,7 +352,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/UserFriendsList?UserName=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        FriendList = JsonHelper.getJsonArray<jsonUser>(www.downloadHandler.text);
+        FriendList = www.error != null ? null : JsonHelper.getJsonArray<jsonUser>(www.downloadHandler.text);
 
        
         if (www.error != null)
@@ -378,7 +379,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/RemoveFriend?UserName=" + email + "&FriendUserName=" + Friend;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        REFriendUser = JsonUtility.FromJson<jsonFriend>(www.downloadHandler.text);
+        REFriendUser = www.error != null ? null : JsonUtility.FromJson<jsonFriend>(www.downloadHandler.text);
 
        
         if (www.error != null)
@@ -405,7 +406,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = " http://www.expo-portal.example/api/ExhibitinServices/ClearFriends?UserName=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        ClearFriend = JsonUtility.FromJson<jsonFriend>(www.downloadHandler.text);
+        ClearFriend = www.error != null ? null : JsonUtility.FromJson<jsonFriend>(www.downloadHandler.text);
 
        
        
@@ -435,7 +436,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/CheckBoothWithExhibitor_M?BoothId=" + Booth + "&Email=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        CHexhibitor = JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
+        CHexhibitor = www.error != null ? null : JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -465,14 +466,14 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/ReserveBoothToExhibitor_M?BoothID=" + Booth + "&Email=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        RESexhibitor = JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
+        RESexhibitor = www.error != null ? null : JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
 
         if (www.error != null)
         {
             Debug.Log("error" + www.error);
 
         }
-        else if (www.downloadHandler.text != null)
+        else if (RESexhibitor != null)
         {
             Debug.Log("all" + RESexhibitor.ExhibitorEmail);
         }
@@ -491,7 +492,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/ReleaseBoothFromExhibitor_M?BoothId=" + Booth + "&Email=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        REMexhibitor = JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
+        REMexhibitor = www.error != null ? null : JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -515,7 +516,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = " http://www.expo-portal.example/api/ExhibitinServices/isExhibitorHasAnyBooths_M?Email=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        exhibitor = JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
+        exhibitor = www.error != null ? null : JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -541,7 +542,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/BoothsOfExhibitor_M?Email=" + email;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Countexhibitor = JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
+        Countexhibitor = www.error != null ? null : JsonUtility.FromJson<jsonBoothExhibitor>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -567,7 +568,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/FreeBooths";
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        booth = JsonUtility.FromJson<Booth>(www.downloadHandler.text);
+        booth = www.error != null ? null : JsonUtility.FromJson<Booth>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -593,7 +594,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/NotFreeBooths";
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Notbooth = JsonHelper.getJsonArray<Booth>(www.downloadHandler.text);
+        Notbooth = www.error != null ? null : JsonHelper.getJsonArray<Booth>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -620,7 +621,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var url = "http://www.expo-portal.example/api/ExhibitinServices/ItemsInBooth?BoothId=" + BoothId;
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Bitem = JsonHelper.getJsonArray<BoothItem>(www.downloadHandler.text);
+        Bitem = www.error != null ? null : JsonHelper.getJsonArray<BoothItem>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -644,28 +645,28 @@ public class Web_Services_Procedures : MonoBehaviour
 
         form.AddField("BoothId", BoothId);
         form.AddField("ItemID", ItemId);
-        form.AddField("x",location_x.ToString());
-        form.AddField("y",location_y.ToString());
-        form.AddField("Z",  location_z.ToString());
+        form.AddField("x",location_x.ToString(CultureInfo.InvariantCulture));
+        form.AddField("y",location_y.ToString(CultureInfo.InvariantCulture));
+        form.AddField("Z",  location_z.ToString(CultureInfo.InvariantCulture));
 
-        form.AddField("R_x", rotation_x.ToString());
-        form.AddField("R_y", rotation_y.ToString());
-        form.AddField("R_z", rotation_z.ToString());
+        form.AddField("R_x", rotation_x.ToString(CultureInfo.InvariantCulture));
+        form.AddField("R_y", rotation_y.ToString(CultureInfo.InvariantCulture));
+        form.AddField("R_z", rotation_z.ToString(CultureInfo.InvariantCulture));
 
-        form.AddField("S_x" , scale_x.ToString());
-        form.AddField("S_y", scale_y.ToString());
-        form.AddField("S_z",  scale_z.ToString());
-
-
+        form.AddField("S_x" , scale_x.ToString(CultureInfo.InvariantCulture));
+        form.AddField("S_y", scale_y.ToString(CultureInfo.InvariantCulture));
+        form.AddField("S_z",  scale_z.ToString(CultureInfo.InvariantCulture));
 
 
-        var url = "http://www.expo-portal.example/api/ExhibitinServices/AddItemInBooth?BoothId=" + BoothId + "&ItemId=" + ItemId + "&location_x=" + location_x + "&location_y=" + location_y + "&location_z=" + location_z +
-                                                                                                "&rotation_x=" + rotation_x + "&rotation_y=" + rotation_y + "&rotation_z=" + rotation_z+
-                                                                                                "&scale_x=" + scale_x + "&scale_y=" + scale_y + "&scale_z=" + scale_z;
+
+
+        var url = "http://www.expo-portal.example/api/ExhibitinServices/AddItemInBooth?BoothId=" + BoothId + "&ItemId=" + ItemId + "&location_x=" + location_x.ToString(CultureInfo.InvariantCulture) + "&location_y=" + location_y.ToString(CultureInfo.InvariantCulture) + "&location_z=" + location_z.ToString(CultureInfo.InvariantCulture) +
+                                                                                                "&rotation_x=" + rotation_x.ToString(CultureInfo.InvariantCulture) + "&rotation_y=" + rotation_y.ToString(CultureInfo.InvariantCulture) + "&rotation_z=" + rotation_z.ToString(CultureInfo.InvariantCulture)+
+                                                                                                "&scale_x=" + scale_x.ToString(CultureInfo.InvariantCulture) + "&scale_y=" + scale_y.ToString(CultureInfo.InvariantCulture) + "&scale_z=" + scale_z.ToString(CultureInfo.InvariantCulture);
         
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
-        Add = JsonUtility.FromJson<BoothItem>(www.downloadHandler.text);
+        Add = www.error != null ? null : JsonUtility.FromJson<BoothItem>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -690,7 +691,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
 
-        REitem = JsonUtility.FromJson<BoothItem>(www.downloadHandler.text);
+        REitem = www.error != null ? null : JsonUtility.FromJson<BoothItem>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -717,7 +718,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
 
-        Clitem = JsonUtility.FromJson<BoothItem>(www.downloadHandler.text);
+        Clitem = www.error != null ? null : JsonUtility.FromJson<BoothItem>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -742,7 +743,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
 
-        Ditem = JsonUtility.FromJson<Item>(www.downloadHandler.text);
+        Ditem = www.error != null ? null : JsonUtility.FromJson<Item>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -766,7 +767,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
 
-        Email = JsonUtility.FromJson<Item>(www.downloadHandler.text);
+        Email = www.error != null ? null : JsonUtility.FromJson<Item>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -795,7 +796,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var www = UnityWebRequest.Post(url1, form);
         yield return www.Send();
 
-        this.Item = JsonUtility.FromJson<Item>(www.downloadHandler.text);
+        this.Item = www.error != null ? null : JsonUtility.FromJson<Item>(www.downloadHandler.text);
 
         if (www.error != null)
         {

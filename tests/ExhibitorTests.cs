@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -27,8 +28,13 @@ public class ExhibitorTests
     [Fact]
     public void SavedPlacementComesBackAndItemsAreAddedThroughTheAvatar()
     {
+        Web_Services_Procedures procedures = new Web_Services_Procedures();
         try
         {
+            // The chair is saved tilted; turning it keeps the tilt and turns it about its own up axis.
+            Play.Drive(procedures.RemoveBoothITems("1", "1"));
+            Play.Drive(procedures.AddItem(1, 1, 1.5f, 0, 2, 10, 90, 0, 1, 1, 1));
+            Vector3 turned = (Quaternion.Euler(10, 90, 0) * Quaternion.Euler(0, -7, 0)).eulerAngles;
             var lines = Play.Run(Play.Join("a", "Test@test.com", "1234") + Play.ToBooth("a") + "a click RoomSetupButton RoomSetup\nframes 2\n" +
                 "a click \"Avatar Camera\" Rotation\na clickon Chair\nframes 2\na click \"Avatar Camera\" start_Stop_Rotate 1\nframes 10\na click \"Avatar Camera\" start_Stop_Rotate 1\n" +
                 "a click Chair saveLocatin\nframes 3\na click \"Setup Tools\" InstantiateNew 0\nframes 2\na show Chair#2\na click \"Setup Tools\" DisabeleCharcter\na show MainCharcter\n" +
@@ -37,12 +43,11 @@ public class ExhibitorTests
             Assert.Contains(lines, l => l.StartsWith("a: Chair active at (0.00, 0.00, -1.00)") && l.Contains("tag Target"));
             Assert.Contains(lines, l => l.StartsWith("a: MainCharcter inactive"));
             Assert.Contains(lines, l => l.StartsWith("a: MainCharcter active"));
-            Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (0.00, 90.00, 0.00)"));
-            Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (0.00, 83.00, 0.00)"));
+            Assert.Contains(lines, l => l.StartsWith("a: Chair active at (1.50, 0.00, 2.00) turned (10.00, 90.00, 0.00)"));
+            Assert.Contains(lines, l => l.StartsWith(string.Format("a: Chair active at (1.50, 0.00, 2.00) turned ({0:F2}, {1:F2}, {2:F2})", turned.x, turned.y, turned.z)));
         }
         finally
         {
-            Web_Services_Procedures procedures = new Web_Services_Procedures();
             Play.Drive(procedures.RemoveBoothITems("1", "1"));
             Play.Drive(procedures.RemoveBoothITems("1", "1"));
             Play.Drive(procedures.AddItem(1, 1, 1.5f, 0, 2, 0, 90, 0, 1, 1, 1));
@@ -54,18 +59,19 @@ public class ExhibitorTests
     {
         foreach (string file in new[] { "PriceList", "Ecatalog", "Ecard" })
         {
-            File.Delete("Assets/{0}" + file + ".pdf");
+            File.Delete("Assets/Test@test.com" + file + ".pdf");
         }
         string mail = Path.Combine(Stubs, "ExpoServer", "out", "mail");
         int mails = Directory.Exists(mail) ? Directory.GetFiles(mail).Length : 0;
-        var lines = Play.Run("a load 1\nframes 6\na click \"Send E-Card\" SendEmail");
-        Assert.Equal(File.ReadAllBytes(Path.Combine(Stubs, "ExpoServer", "files", "PriceList.pdf")), File.ReadAllBytes("Assets/{0}PriceList.pdf"));
-        Assert.Equal(File.ReadAllBytes(Path.Combine(Stubs, "ExpoServer", "files", "ECatalog.pdf")), File.ReadAllBytes("Assets/{0}Ecatalog.pdf"));
+        // The first press comes before the booth has fetched the e-card: nothing is sent.
+        var lines = Play.Run("a load 1\na click \"Send E-Card\" SendEmail\nframes 6\na click \"Send E-Card\" SendEmail");
+        Assert.Equal(File.ReadAllBytes(Path.Combine(Stubs, "ExpoServer", "files", "PriceList.pdf")), File.ReadAllBytes("Assets/Test@test.comPriceList.pdf"));
+        Assert.Equal(File.ReadAllBytes(Path.Combine(Stubs, "ExpoServer", "files", "ECatalog.pdf")), File.ReadAllBytes("Assets/Test@test.comEcatalog.pdf"));
         byte[] card = File.ReadAllBytes(Path.Combine(Stubs, "ExpoServer", "cards", "ECard.pdf"));
-        Assert.Equal(card, File.ReadAllBytes("Assets/{0}Ecard.pdf"));
+        Assert.Equal(card, File.ReadAllBytes("Assets/Test@test.comEcard.pdf"));
         string message = File.ReadAllText(Directory.GetFiles(mail).OrderBy(File.GetLastWriteTimeUtc).Last());
         Assert.Equal(mails + 1, Directory.GetFiles(mail).Length);
-        Assert.Contains("{0}Ecard.pdf", message);
+        Assert.Contains("Test@test.comEcard.pdf", message);
         Assert.Contains(Convert.ToBase64String(card).Substring(0, 60), message.Replace("\r\n", ""));
     }
 

@@ -42,11 +42,13 @@ public class RoomTests
     [Fact]
     public void ServerManagerCreatesRoomOne()
     {
-        var lines = Play.Run("a load Server\nframes 6\na show \"Room 1 Status\"\na show \"Room 2 Status\"\na show \"Room 3 Status\"");
+        var lines = Play.Run("a load Server\nframes 6\na show \"Room 1 Status\"\na show \"Room 2 Status\"\na show \"Room 3 Status\"\na internet off\nframes 1");
         Assert.Equal(3, lines.FindAll(l => l.Contains("Status active") && l.Contains("text \"Joining\"")).Count);
         Assert.Equal(2, lines.FindAll(l => l.StartsWith("a: CreateRoom failed")).Count);
         Assert.Equal(1, PhotonServer.Relay.PlayerCount("v0.0.1", "1"));
         Assert.Equal(-1, PhotonServer.Relay.PlayerCount("v0.0.1", "2"));
+        Assert.Equal(3, lines.FindAll(l => l == "a: No internet Connection").Count);
+        Assert.DoesNotContain(lines, l => l.Contains("Exception"));
     }
 
     /// <summary>

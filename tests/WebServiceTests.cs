@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using Xunit;
 using W = Web_Services_Procedures;
@@ -104,6 +105,10 @@ public class WebServiceTests : System.IDisposable
         W a = As("a@a.com");
         Play.Drive(a.Friendlist());
         Assert.Equal(new[] { "Test@test.com" }, a.FriendListData().Select(u => u.Email));
+        // The service answers an error with no list for a user it does not know.
+        Session.setUser(new jsonUser { Email = "nobody@expo.example" });
+        Play.Drive(a.Friendlist());
+        Assert.Null(a.FriendListData());
     }
 
     [Fact]
@@ -145,11 +150,17 @@ public class WebServiceTests : System.IDisposable
     {
         W p = new W();
         float[] at = { 1.5f, 0f, -2.25f, 0f, 90f, 0f, 1f, 2f, 0.5f };
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo comma = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+        comma.NumberFormat.NumberDecimalSeparator = ",";
         try
         {
             Play.Drive(p.ItemInBooth(17));
             Assert.Empty(p.boothItemData());
+            // A device that writes a decimal comma sends the same placement.
+            CultureInfo.CurrentCulture = comma;
             Play.Drive(p.AddItem(17, 2, at[0], at[1], at[2], at[3], at[4], at[5], at[6], at[7], at[8]));
+            CultureInfo.CurrentCulture = culture;
             Play.Drive(p.ItemInBooth(17));
             Assert.Equal("Table", p.AddItemData().item.ItemName);
             Assert.Equal(at, Place(p.AddItemData()));
@@ -168,6 +179,7 @@ public class WebServiceTests : System.IDisposable
         }
         finally
         {
+            CultureInfo.CurrentCulture = culture;
             Play.Drive(p.ClearItemInBooth("17"));
         }
     }

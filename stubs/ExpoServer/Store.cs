@@ -169,9 +169,9 @@ public class Store
     static int Next(IEnumerable<int> ids) => ids.DefaultIfEmpty(0).Max() + 1;
 
     /// <summary>
-    /// Floats come formatted in the client's culture; a decimal comma is read as a point.
+    /// Floats are read with a decimal point, as the service reads its query; anything else is 0.
     /// </summary>
-    static float F(string s) => float.TryParse(s.Replace(',', '.'), NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0f;
+    static float F(string s) => float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : 0f;
 
     static bool Has(Friend f, User a) => a != null && (f.ExhibitorId == a.Id || f.FriendId == a.Id);
     static bool Pair(Friend f, User a, User b) => Has(f, a) && Has(f, b);

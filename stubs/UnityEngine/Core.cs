@@ -200,6 +200,7 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        internal string methodName;
         internal object waitFor;
         internal bool done;
         internal int frame;
@@ -226,12 +227,17 @@ namespace UnityEngine
         public Coroutine StartCoroutine(string methodName)
         {
             MethodInfo m = EngineHost.FindMethod(GetType(), methodName, 0);
-            return StartCoroutine((IEnumerator)m.Invoke(this, null));
+            Coroutine co = StartCoroutine((IEnumerator)m.Invoke(this, null));
+            co.methodName = methodName;
+            return co;
         }
 
-        public void StopCoroutine(IEnumerator routine)
+        /// <summary>
+        /// Stops this behaviour's coroutines that were started by that method name.
+        /// </summary>
+        public void StopCoroutine(string methodName)
         {
-            foreach (Coroutine co in EngineHost.coroutines.Where(c => c.routine == routine).ToList()) EngineHost.Finish(co);
+            foreach (Coroutine co in EngineHost.coroutines.Where(c => c.owner == this && c.methodName == methodName).ToList()) EngineHost.Finish(co);
         }
     }
     #endregion

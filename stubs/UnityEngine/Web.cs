@@ -97,9 +97,10 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// Downloads its address when created.
+    /// Downloads its address when created; the response is closed once read, so Dispose has
+    /// nothing left to release.
     /// </summary>
-    public class WWW : IEnumerator
+    public class WWW : IEnumerator, IDisposable
     {
         public string url { get; private set; }
         public string error { get; private set; }
@@ -119,6 +120,7 @@ namespace UnityEngine
         bool IEnumerator.MoveNext() { return false; }
         void IEnumerator.Reset() { }
         public override string ToString() { return url; }
+        public void Dispose() { }
     }
     #endregion
 }
