@@ -71,7 +71,8 @@ public class Web_Services_Procedures : MonoBehaviour
 
         string url = "http://www.expo-portal.example/api/users?username=" + Email;
 
-        var www = UnityWebRequest.Get(url);
+        // The form carries the password to the service for its check.
+        var www = UnityWebRequest.Post(url, form);
 
         yield return www.Send();
 
