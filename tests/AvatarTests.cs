@@ -2,7 +2,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// Jobs 9 to 11: the avatar's setup on its owner and on the others, walking and looking (the
+/// The avatar's setup on its owner and on the others, walking and looking (the
 /// avatar and the Login scene's Moving object), and picking another player.
 /// </summary>
 public class AvatarTests

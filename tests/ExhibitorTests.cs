@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Jobs 17 and 19 to 21: setting up a booth, and the exhibitor's files, e-card mail and links.
+/// Setting up a booth, and the exhibitor's files, e-card mail and links.
 /// </summary>
 public class ExhibitorTests
 {

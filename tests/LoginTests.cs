@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Jobs 1 to 3: logging in, the scene buttons and the character pick.
+/// Logging in, the scene buttons and the character pick.
 /// </summary>
 public class LoginTests
 {

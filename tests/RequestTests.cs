@@ -2,7 +2,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Jobs 12 to 15 and 18: friend, private chat, voice and video call requests between two
+/// Friend, private chat, voice and video call requests between two
 /// players, and leaving.
 /// </summary>
 public class RequestTests

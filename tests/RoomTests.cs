@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Jobs 6, 7 and 16: connecting, moving between the lobby, the hall and a booth, the server
+/// Connecting, moving between the lobby, the hall and a booth, the server
 /// manager's rooms and the booth items.
 /// </summary>
 public class RoomTests

@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Jobs 4, 5 and 8: the image carousels, the menus and panels, and hosting.
+/// The image carousels, the menus and panels, and hosting.
 /// </summary>
 public class UiTests
 {

@@ -4,7 +4,7 @@ using Xunit;
 using W = Web_Services_Procedures;
 
 /// <summary>
-/// Job 22: every Web_Services_Procedures call reaches the service and its getter returns what the
+/// Every Web_Services_Procedures call reaches the service and its getter returns what the
 /// service computed. Each test undoes its changes, and the session user is restored afterwards.
 /// </summary>
 public class WebServiceTests : System.IDisposable
