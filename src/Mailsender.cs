@@ -6,7 +6,6 @@ using System;
 
 
 
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -24,7 +23,7 @@ public class Mailsender : MonoBehaviour
 
     //link of the webservice with the exhibitor id wich will be send by the main menu and save it as asession
     private String url = "Test@test.com";
-    private String xsmtpapiJSON = "smtp.gmail.com";
+    private String smtpHost = "smtp.gmail.com";
     private String api_user = "sender@mail.example";
     private String api_key = "YOUR_SMTP_PASSWORD";
 
@@ -70,7 +69,6 @@ public class Mailsender : MonoBehaviour
     {
         string Destination = String.Empty;
         string CatalogName = string.Format("{0}Ecard.pdf", url);
-        string path = String.Empty;
 
         Destination = Application.persistentDataPath + "/" + CatalogName;
         // The packaged copy is read only when no file exists yet, so an existing file in
@@ -90,7 +88,6 @@ public class Mailsender : MonoBehaviour
             }
             File.WriteAllBytes(Destination, load.bytes);
         }
-        path = Destination;
 
         MailMessage Email = new MailMessage();
         Email.From = new MailAddress("sender@mail.example");
@@ -98,18 +95,18 @@ public class Mailsender : MonoBehaviour
         Email.Subject = "Exchange e-Card Test";
         Email.Body = "Dear";
 
-        System.Net.Mail.Attachment Attachment = new System.Net.Mail.Attachment(path, System.Net.Mime.MediaTypeNames.Application.Octet);
+        System.Net.Mail.Attachment Attachment = new System.Net.Mail.Attachment(Destination, System.Net.Mime.MediaTypeNames.Application.Octet);
         System.Net.Mime.ContentDisposition disposition = Attachment.ContentDisposition;
-        disposition.CreationDate = System.IO.File.GetCreationTime(path);
-        disposition.ModificationDate = System.IO.File.GetLastWriteTime(path);
-        disposition.ReadDate = System.IO.File.GetLastAccessTime(path);
+        disposition.CreationDate = System.IO.File.GetCreationTime(Destination);
+        disposition.ModificationDate = System.IO.File.GetLastWriteTime(Destination);
+        disposition.ReadDate = System.IO.File.GetLastAccessTime(Destination);
 
         Email.Attachments.Add(Attachment);
 
-        SmtpClient smtpServer = new SmtpClient(xsmtpapiJSON);
+        SmtpClient smtpServer = new SmtpClient(smtpHost);
         // Port 587 with EnableSsl upgrades the connection with STARTTLS.
         smtpServer.Port = 587;
-        smtpServer.Credentials = new NetworkCredential(api_user, api_key) as ICredentialsByHost;
+        smtpServer.Credentials = new NetworkCredential(api_user, api_key);
         smtpServer.EnableSsl = true;
         // This callback is process-wide and applies to every later ServicePointManager connection.
         // A certificate passes only with no policy errors.
