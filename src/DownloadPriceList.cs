@@ -9,7 +9,7 @@ public class DownloadPriceList : MonoBehaviour
 {
 
     /// <summary>
-    /// This value is the exhibitor lookup key, passed through the parameter named URL.
+    /// This value is the exhibitor lookup key.
     /// </summary>
     string email = "Test@test.com";
     // Use this for initialization
@@ -18,10 +18,10 @@ public class DownloadPriceList : MonoBehaviour
         StartCoroutine(LoadPriceList(email));
     }
 
-    IEnumerator LoadPriceList(string URL)
+    IEnumerator LoadPriceList(string email)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
-        yield return StartCoroutine(procedures.Exihibitor(URL));
+        yield return StartCoroutine(procedures.Exihibitor(email));
         string link = procedures.exihibitorData().PriceList;
         // The stored path has its "~" removed before it is appended to the host.
         string newLink = link.Replace("~", string.Empty);
@@ -42,7 +42,7 @@ public class DownloadPriceList : MonoBehaviour
         {
             Debug.Log("Download succes");
             // Saved under the exhibitor's name in the persistent data folder. On error nothing is written.
-            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}PriceList.pdf", URL), www.bytes);
+            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}PriceList.pdf", email), www.bytes);
         }
         www.Dispose();
 

@@ -12,25 +12,25 @@ public class LoadImage : MonoBehaviour
 {
 
     /// <summary>
-    /// This value is the exhibitor lookup key, passed through the parameter named URL.
+    /// This value is the exhibitor lookup key.
     /// </summary>
-    string url = "Test@test.com";
+    string email = "Test@test.com";
     // Use this for initialization
     void Start()
     {
-        StartCoroutine(loadSpriteImageFromUrl(url));
+        StartCoroutine(LoadECatalog(email));
     }
     /// <summary>
     /// newLink is the pdf postform link. link is postform link with ~ signs.
     /// 
     /// With the help of www postform logic, script get pdf or image. Then the script save it to the persistent data folder.
     /// </summary>
-    /// <param name="URL">string URL from Profile</param>
+    /// <param name="email">the exhibitor's email from Profile</param>
     /// <returns></returns>
-    IEnumerator loadSpriteImageFromUrl(string URL)
+    IEnumerator LoadECatalog(string email)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
-        yield return StartCoroutine(procedures.Exihibitor(URL));
+        yield return StartCoroutine(procedures.Exihibitor(email));
         string link = procedures.exihibitorData().ECatalog;
         // The stored path has its "~" removed before it is appended to the host.
         string newLink = link.Replace("~", string.Empty);
@@ -52,7 +52,7 @@ public class LoadImage : MonoBehaviour
         {
             Debug.Log("Download succes");
             // Saved under the exhibitor's name in the persistent data folder. On error only a log line is written.
-            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}Ecatalog.pdf", URL), www.bytes);
+            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}Ecatalog.pdf", email), www.bytes);
         }
         www.Dispose();
     }

@@ -22,22 +22,22 @@ public class Mailsender : MonoBehaviour
     static RemoteCertificateValidationCallback ch;
 
     //link of the webservice with the exhibitor id wich will be send by the main menu and save it as asession
-    private String url = "Test@test.com";
+    private String email = "Test@test.com";
     private String smtpHost = "smtp.gmail.com";
     private String api_user = "sender@mail.example";
     private String api_key = "YOUR_SMTP_PASSWORD";
 
     private void Start()
     {
-        StartCoroutine(loadSpriteImageFromUrl(url));
+        StartCoroutine(LoadECard(email));
     }
 
     //start the procedure 
-    public IEnumerator loadSpriteImageFromUrl(String URL)
+    public IEnumerator LoadECard(String email)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
         // Exhibitor data is read only after this request has finished.
-        yield return StartCoroutine(procedures.Exihibitor(URL));
+        yield return StartCoroutine(procedures.Exihibitor(email));
         String link =procedures.exihibitorData().ECard;
         // Every "~" is stripped before the path is appended to the host. For example,
         // "~/cards/x.pdf" becomes "/cards/x.pdf".
@@ -58,7 +58,7 @@ public class Mailsender : MonoBehaviour
         {
             Debug.Log("Download succes");
             // Saved under the exhibitor's name where SendEmail reads it.
-            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}Ecard.pdf", URL), www.bytes);
+            File.WriteAllBytes(Application.persistentDataPath + "/" + string.Format("{0}Ecard.pdf", email), www.bytes);
 
         }
         www.Dispose();
@@ -68,14 +68,14 @@ public class Mailsender : MonoBehaviour
     public void SendEmail()
     {
         string Destination = String.Empty;
-        string CatalogName = string.Format("{0}Ecard.pdf", url);
+        string ECardName = string.Format("{0}Ecard.pdf", email);
 
-        Destination = Application.persistentDataPath + "/" + CatalogName;
+        Destination = Application.persistentDataPath + "/" + ECardName;
         // The packaged copy is read only when no file exists yet, so an existing file in
         // persistent data is reused.
         if (File.Exists(Destination) == false)
         {
-            WWW load = new WWW("jar:file://" + Application.dataPath + "!/assets/" + CatalogName);
+            WWW load = new WWW("jar:file://" + Application.dataPath + "!/assets/" + ECardName);
             // This loop does not yield, so SendEmail returns only after the load has completed.
             while (!load.isDone)
             {

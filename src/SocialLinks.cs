@@ -12,12 +12,12 @@ using System;
 public class SocialLinks : MonoBehaviour
 {
     //link of the webservice with the exhibitor id wich will be send by the main menu and save it as asession
-    private String url = "Test@test.com";
+    private String email = "Test@test.com";
 
-    private IEnumerator LoadFacebook(String URL)
+    private IEnumerator LoadFacebook(String email)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
-        yield return StartCoroutine(procedures.Exihibitor(URL));
+        yield return StartCoroutine(procedures.Exihibitor(email));
         String link = procedures.exihibitorData().FacebookLink;
 
         // The link is opened exactly as returned and is not checked for null or empty values.
@@ -26,20 +26,20 @@ public class SocialLinks : MonoBehaviour
 
     public void Facebook()
     {
-        StartCoroutine(LoadFacebook(url));
+        StartCoroutine(LoadFacebook(email));
     }
 
-    private IEnumerator LoadTwitter(String URL)
+    private IEnumerator LoadTwitter(String email)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
-        yield return StartCoroutine(procedures.Exihibitor(URL));
+        yield return StartCoroutine(procedures.Exihibitor(email));
         String link = procedures.exihibitorData().TwitterLink;
         Application.OpenURL(link);
     }
 
     public void Twiitter()
     {
-        StartCoroutine(LoadTwitter(url));
+        StartCoroutine(LoadTwitter(email));
     }
 
 
