@@ -17,7 +17,7 @@ public class CameraScript : MonoBehaviour {
 	#region variables
 
     [SerializeField]
-    private GameObject target_ABC;
+    private GameObject target;
     [SerializeField]
     private Camera camera;
     private RaycastHit hit;
@@ -32,13 +32,13 @@ public class CameraScript : MonoBehaviour {
 	public class Rotator
 	{    
 		public GameObject   rotatores_ABC;
-		public float        sensitivity_ABC;
+		public float        sensitivity;
 		[HideInInspector]
-		public bool		    rotate_ABC;
+		public bool		    rotate;
 		[HideInInspector]
-		public int          rotation_Dieriction_ABC;
+		public int          rotation_Dieriction;
 		[HideInInspector]
-		public bool         rotation_ABC;
+		public bool         rotation;
 		[HideInInspector]
 		public Scaler       scale;
 
@@ -47,9 +47,9 @@ public class CameraScript : MonoBehaviour {
 	    /// </summary>
 	    public void initilize(Scaler scaler)
 	    {
-	        sensitivity_ABC = (float)0.7;
-	        rotate_ABC = false;
-	        rotation_ABC = false;
+	        sensitivity = 0.7f;
+	        rotate = false;
+	        rotation = false;
 	        rotatores_ABC.SetActive(false);
 	        scale = scaler;
 	    }
@@ -61,11 +61,11 @@ public class CameraScript : MonoBehaviour {
 
     	public void Daialy_updated(GameObject target)
     	{
-    	    if(rotate_ABC && (target != null))
+    	    if(rotate && (target != null))
 			{
 				// The turn is applied once per frame with no time scaling: with direction 1 and
 				// sensitivity 0.7 the target turns by -0.7 each frame.
-				float  rotazione = (-(rotation_Dieriction_ABC)*sensitivity_ABC);
+				float  rotazione = (-(rotation_Dieriction)*sensitivity);
 				
 				target.transform.Rotate( new Vector3(0, rotazione, 0));
 			}
@@ -74,20 +74,20 @@ public class CameraScript : MonoBehaviour {
     	public void Enable_Disable_Rotation()
     	{
     	    // Scaling is switched off before rotation flips, which keeps the two modes exclusive.
-    	    if(scale.scale_ABC) scale.Enable_Disable_Scaling();
-    	    rotation_ABC = !rotation_ABC;
-			Active_DeActive_rotaters(rotation_ABC);
+    	    if(scale.scale) scale.Enable_Disable_Scaling();
+    	    rotation = !rotation;
+			Active_DeActive_rotaters(rotation);
     	}
 
     	public void Start_Rotating(int rotation_dieriction)
     	{
-    	    rotation_Dieriction_ABC = rotation_dieriction;
-			rotate_ABC = true;
+    	    rotation_Dieriction = rotation_dieriction;
+			rotate = true;
     	}
 
     	public void Stop_Rotating()
     	{
-    	    rotate_ABC = false;
+    	    rotate = false;
     	}
 	}
 
@@ -96,7 +96,7 @@ public class CameraScript : MonoBehaviour {
 	{
 		public GameObject scaler_ABC;
 		[HideInInspector]
-		public bool scale_ABC;
+		public bool scale;
 		[HideInInspector]
 		public Rotator rotate;
 
@@ -106,21 +106,21 @@ public class CameraScript : MonoBehaviour {
 	    /// </summary>
 	    public void initilize(Rotator Rotator)
 		{
-			scale_ABC = false;
+			scale = false;
 			scaler_ABC.SetActive(false);
 			rotate = Rotator;
 		}
 
     	public void Enable_Disable_Scaling()
     	{
-		    if(rotate.rotation_ABC) rotate.Enable_Disable_Rotation();
-			scale_ABC = !scale_ABC;
-			scaler_ABC.SetActive(scale_ABC);
+		    if(rotate.rotation) rotate.Enable_Disable_Rotation();
+			scale = !scale;
+			scaler_ABC.SetActive(scale);
     	}
 
     	public void Scale_Object(GameObject target)
     	{
-			if(scale_ABC && (target != null))
+			if(scale && (target != null))
 			{
 				// The one slider value goes to all three axes, so any non-uniform scale becomes
 				// uniform.
@@ -166,17 +166,17 @@ public class CameraScript : MonoBehaviour {
 				// a new one is taken.
 				Disallocate();
 				
-    			target_ABC = hit.collider.gameObject;
+    			target = hit.collider.gameObject;
 				
 				// The picked object's collider is disabled so the drag raycast hits the surface
 				// behind it instead of the object itself. The object needs a MeshCollider or a
 				// BoxCollider.
-				if(target_ABC.GetComponent<MeshCollider>() != null) target_ABC.GetComponent<MeshCollider>().enabled = false;  
-				else target_ABC.GetComponent<BoxCollider>().enabled = false;
+				if(target.GetComponent<MeshCollider>() != null) target.GetComponent<MeshCollider>().enabled = false;  
+				else target.GetComponent<BoxCollider>().enabled = false;
 				
 				// The slider starts at the object's current x scale, so scaling begins from its
 				// present size.
-				scaler.scaler_ABC.GetComponent<Slider>().value = target_ABC.transform.localScale.x;
+				scaler.scaler_ABC.GetComponent<Slider>().value = target.transform.localScale.x;
 				
    			}
    		}
@@ -185,7 +185,7 @@ public class CameraScript : MonoBehaviour {
    		Moving_Target();
    		
    		// To Rotate it
-   		rotator.Daialy_updated(target_ABC);
+   		rotator.Daialy_updated(target);
     }
 	
 	/// <summary>
@@ -195,16 +195,16 @@ public class CameraScript : MonoBehaviour {
 	{
 		// Dragging and release work only while neither rotate nor scale mode is on; in those modes
 		// the target stays selected after the button is released.
-		if(!rotator.rotation_ABC && !scaler.scale_ABC)
+		if(!rotator.rotation && !scaler.scale)
 		{
-		    if(Input.GetMouseButton(0) && (target_ABC != null))
+		    if(Input.GetMouseButton(0) && (target != null))
 		    {
 		    	ray = camera.ScreenPointToRay (Input.mousePosition);
 	
 		    	if(Physics.Raycast(ray, out hit))
 				{
 					hit.point = new Vector3(hit.point.x, hit.point.y, hit.point.z);
-					target_ABC.transform.position = hit.point;
+					target.transform.position = hit.point;
 				}
 		    }
 			// Releasing the button drops the selection and restores its collider.
@@ -214,12 +214,12 @@ public class CameraScript : MonoBehaviour {
 
     public void Disallocate()
     {
-		if(target_ABC != null)
+		if(target != null)
 		{
-			if(target_ABC.GetComponent<MeshCollider>() != null) target_ABC.GetComponent<MeshCollider>().enabled = true;  
-			else target_ABC.GetComponent<BoxCollider>().enabled = true;
+			if(target.GetComponent<MeshCollider>() != null) target.GetComponent<MeshCollider>().enabled = true;  
+			else target.GetComponent<BoxCollider>().enabled = true;
 			
-   			target_ABC = null;   			
+   			target = null;   			
 		}
     }
 	
@@ -241,7 +241,7 @@ public class CameraScript : MonoBehaviour {
 	/// </summary>
 	public void do_Scale()
 	{
-		scaler.Scale_Object(target_ABC);
+		scaler.Scale_Object(target);
 	}
 
     /// <summary>
