@@ -31,15 +31,15 @@ public class Register : MonoBehaviour
         // sent only with password "1234". Anything else shows the alert.
         if (password != string.Empty && email != string.Empty && email != "a@a.com" && email != "Test@test.com")
         {
-            StartCoroutine(Enumeratortest(email, password));
+            StartCoroutine(Login(email, password));
         }
         else if (password == "1234" && email == "a@a.com")
         {
-            StartCoroutine(Enumeratortest(email, password));
+            StartCoroutine(Login(email, password));
         }
         else if (password == "1234" && email == "Test@test.com")
         {
-            StartCoroutine(Enumeratortest(email, password));
+            StartCoroutine(Login(email, password));
         }
         else
         {
@@ -48,7 +48,7 @@ public class Register : MonoBehaviour
         }
     }
 
-    IEnumerator Enumeratortest(string email, string Password)
+    IEnumerator Login(string email, string Password)
     {
         Web_Services_Procedures procedures = new Web_Services_Procedures();
         yield return StartCoroutine(procedures.LoginService(email, password));
