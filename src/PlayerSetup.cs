@@ -242,9 +242,9 @@ public class PlayerSetup : Photon.MonoBehaviour, IPunObservable
         ModelList[modelNumber].SetActive(true);
         animator.avatar = ModelList[modelNumber].GetComponent<Animator>().avatar;
 
-        bool fpsM = (bool)photonView.instantiationData[1];
+        bool inBooth = (bool)photonView.instantiationData[1];
 
-        if (fpsM && photonView.isMine)
+        if (inBooth && photonView.isMine)
         {
             // Room setup is offered only to users whose Product is not empty.
             if (Session.getUser().Product != string.Empty)
@@ -820,19 +820,19 @@ public class PlayerSetup : Photon.MonoBehaviour, IPunObservable
     {
         // Each character adds its code minus '0', so only all-digit names give the intended
         // number: "12" gives 1*10+2 = 12.
-        int temp = 0;
+        int boothNumber = 0;
         // convert the booth number to number
         for (int i = 0; i < booth.name.Length; i++)
         {
-            temp *= 10;
-            temp += booth.name[i] - 48;
+            boothNumber *= 10;
+            boothNumber += booth.name[i] - 48;
         }
         // ChangeRoom is called at most once, and only for values 1 through numberOfBooths.
         for (int i = 0; i < numberOfBooths; i++)
         {
-            if (temp == i + 1)
+            if (boothNumber == i + 1)
             {
-                _Manger.ChangeRoom(booth.name, returnPosition, temp);
+                _Manger.ChangeRoom(booth.name, returnPosition, boothNumber);
             }
         }
     }
@@ -851,10 +851,10 @@ public class PlayerSetup : Photon.MonoBehaviour, IPunObservable
     {
         // Each item is spawned by prefab name through Photon, and its scale is set afterwards on
         // the returned object.
-        BoothItem[] temp = Session.getItems();
-        if (temp != null)
+        BoothItem[] items = Session.getItems();
+        if (items != null)
         {
-            foreach (BoothItem item in temp)
+            foreach (BoothItem item in items)
             {
                 Vector3 pos = new Vector3(item.location_x, item.location_y, item.location_z);
                 Quaternion rot = Quaternion.Euler(item.rotation_x, item.rotation_y, item.rotation_z);
