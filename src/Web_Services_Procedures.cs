@@ -47,7 +47,7 @@ public class Web_Services_Procedures : MonoBehaviour
 
     private Item Item;
     private Item Ditem;
-    private Item Email;
+    private Item ClearedItem;
 
     private Booth booth;
     private Booth[] Notbooth;
@@ -768,7 +768,7 @@ public class Web_Services_Procedures : MonoBehaviour
         var www = UnityWebRequest.Post(url, form);
         yield return www.Send();
 
-        Email = www.error != null ? null : JsonUtility.FromJson<Item>(www.downloadHandler.text);
+        ClearedItem = www.error != null ? null : JsonUtility.FromJson<Item>(www.downloadHandler.text);
 
         if (www.error != null)
         {
@@ -901,7 +901,7 @@ public class Web_Services_Procedures : MonoBehaviour
 
     public Item ClearItemData()
     {
-        return Email;
+        return ClearedItem;
     }
 
     // Get Facebook Data
