@@ -34,7 +34,7 @@ public class CameraScript : MonoBehaviour {
 		public GameObject   rotatores_ABC;
 		public float        sensitivity;
 		[HideInInspector]
-		public bool		    rotate;
+		public bool		    rotating;
 		[HideInInspector]
 		public int          rotation_Dieriction;
 		[HideInInspector]
@@ -48,7 +48,7 @@ public class CameraScript : MonoBehaviour {
 	    public void initilize(Scaler scaler)
 	    {
 	        sensitivity = 0.7f;
-	        rotate = false;
+	        rotating = false;
 	        rotation = false;
 	        rotatores_ABC.SetActive(false);
 	        scale = scaler;
@@ -61,7 +61,7 @@ public class CameraScript : MonoBehaviour {
 
     	public void Daialy_updated(GameObject target)
     	{
-    	    if(rotate && (target != null))
+    	    if(rotating && (target != null))
 			{
 				// The turn is applied once per frame with no time scaling: with direction 1 and
 				// sensitivity 0.7 the target turns by -0.7 each frame.
@@ -74,7 +74,7 @@ public class CameraScript : MonoBehaviour {
     	public void Enable_Disable_Rotation()
     	{
     	    // Scaling is switched off before rotation flips, which keeps the two modes exclusive.
-    	    if(scale.scale) scale.Enable_Disable_Scaling();
+    	    if(scale.scaling) scale.Enable_Disable_Scaling();
     	    rotation = !rotation;
 			Active_DeActive_rotaters(rotation);
     	}
@@ -82,12 +82,12 @@ public class CameraScript : MonoBehaviour {
     	public void Start_Rotating(int rotation_dieriction)
     	{
     	    rotation_Dieriction = rotation_dieriction;
-			rotate = true;
+			rotating = true;
     	}
 
     	public void Stop_Rotating()
     	{
-    	    rotate = false;
+    	    rotating = false;
     	}
 	}
 
@@ -96,7 +96,7 @@ public class CameraScript : MonoBehaviour {
 	{
 		public GameObject scaler_ABC;
 		[HideInInspector]
-		public bool scale;
+		public bool scaling;
 		[HideInInspector]
 		public Rotator rotate;
 
@@ -106,7 +106,7 @@ public class CameraScript : MonoBehaviour {
 	    /// </summary>
 	    public void initilize(Rotator Rotator)
 		{
-			scale = false;
+			scaling = false;
 			scaler_ABC.SetActive(false);
 			rotate = Rotator;
 		}
@@ -114,13 +114,13 @@ public class CameraScript : MonoBehaviour {
     	public void Enable_Disable_Scaling()
     	{
 		    if(rotate.rotation) rotate.Enable_Disable_Rotation();
-			scale = !scale;
-			scaler_ABC.SetActive(scale);
+			scaling = !scaling;
+			scaler_ABC.SetActive(scaling);
     	}
 
     	public void Scale_Object(GameObject target)
     	{
-			if(scale && (target != null))
+			if(scaling && (target != null))
 			{
 				// The one slider value goes to all three axes, so any non-uniform scale becomes
 				// uniform.
@@ -195,7 +195,7 @@ public class CameraScript : MonoBehaviour {
 	{
 		// Dragging and release work only while neither rotate nor scale mode is on; in those modes
 		// the target stays selected after the button is released.
-		if(!rotator.rotation && !scaler.scale)
+		if(!rotator.rotation && !scaler.scaling)
 		{
 		    if(Input.GetMouseButton(0) && (target != null))
 		    {
